@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using DxLibDotNet;	//DKシャープのライブラリのインポート(ヘッダファイルインクルードのようなもの)
 
 namespace Gardener
 {

@@ -1,9 +1,6 @@
 using System;
 using DxLibDLL;
 
-using Advance_function;
-using Data_structure_generic;
-using Parameter_data;
 
 namespace Gardener
 {
@@ -218,18 +215,10 @@ namespace Gardener
                         case "recipe_add":
                             short r = Convert.ToInt16(ev_data.param[i, 0]);
                             recipe[r] = true;
-                            recipe_num = 0;
                             // The list of owned recipes is rebuilt from scratch so it stays in
                             // index order with no duplicates. recipe_num ends up equal to the
                             // number of true entries.
-                            for (int j = 0; j < recipe.Length; ++j)
-                            {
-                                if (recipe[j])
-                                {
-                                    recipe_table[recipe_num] = j;
-                                    recipe_num++;
-                                }
-                            }
+                            Recipe_table_make();
                             break;
                         #endregion
 

@@ -190,34 +190,34 @@ namespace Gardener {
 
 			switch(_stat){
 			//制御
-			case "wait":stat = (int)Player_stat.wait;break;
-			case "walk":stat = (int)Player_stat.walk;break;
-			case "run":stat = (int)Player_stat.run;break;
-			case "sfly":stat = (int)Player_stat.sfly;break;
-			case "ffly":stat = (int)Player_stat.ffly;break;
-			case "jump":stat = (int)Player_stat.jump;break;
-			case "fall":stat = (int)Player_stat.fall;break;
-			case "slide":stat = (int)Player_stat.slide;break;
-			case "dmg":stat = (int)Player_stat.dmg;break;
-			case "k.o.":stat = (int)Player_stat.ko;break;
-			case "wall":stat = (int)Player_stat.wall;break;
-			case "tang":stat = (int)Player_stat.tang;break;
-			case "back":stat = (int)Player_stat.back;break;
-			case "rail":stat = (int)Player_stat.rails;break;
-			case "rup":stat = (int)Player_stat.rail_up;break;
-			case "rdown":stat = (int)Player_stat.rail_down;break;
-			case "swim":stat = (int)Player_stat.swim;break;
-			case "swait":stat = (int)Player_stat.swait;break;
-			case "take":stat = (int)Player_stat.take;break;
-			case "throw":stat = (int)Player_stat.throw_st;break;
-			case "slip":stat = (int)Player_stat.slip;break;
+			case "wait":stat = (int)Garden.Act_status.Act_wait;break;
+			case "walk":stat = (int)Garden.Act_status.Act_walk;break;
+			case "run":stat = (int)Garden.Act_status.Act_run;break;
+			case "sfly":stat = (int)Garden.Act_status.Act_sfly;break;
+			case "ffly":stat = (int)Garden.Act_status.Act_ffly;break;
+			case "jump":stat = (int)Garden.Act_status.Act_jump;break;
+			case "fall":stat = (int)Garden.Act_status.Act_fall;break;
+			case "slide":stat = (int)Garden.Act_status.Act_slide;break;
+			case "dmg":stat = (int)Garden.Act_status.Act_dmg;break;
+			case "k.o.":stat = (int)Garden.Act_status.Act_ko;break;
+			case "wall":stat = (int)Garden.Act_status.Act_wall;break;
+			case "tang":stat = (int)Garden.Act_status.Act_tang;break;
+			case "back":stat = (int)Garden.Act_status.Act_back;break;
+			case "rail":stat = (int)Garden.Act_status.Act_rail;break;
+			case "rup":stat = (int)Garden.Act_status.Act_rup;break;
+			case "rdown":stat = (int)Garden.Act_status.Act_rdown;break;
+			case "swim":stat = (int)Garden.Act_status.Act_swim;break;
+			case "swait":stat = (int)Garden.Act_status.Act_swait;break;
+			case "take":stat = (int)Garden.Act_status.Act_take;break;
+			case "throw":stat = (int)Garden.Act_status.Act_throw;break;
+			case "slip":stat = (int)Garden.Act_status.Act_slip;break;
 			//攻撃
-			case "atk1":stat = (int)Player_stat.rush;break;
-			case "atk2":stat = (int)Player_stat.rush2;break;
-			case "atk3":stat = (int)Player_stat.dive;break;
-			case "atk4":stat = (int)Player_stat.rolling;break;
-			case "atk5":stat = (int)Player_stat.sisy;break;
-			case "atk6":stat = (int)Player_stat.earr;break;
+			case "atk1":stat = (int)Garden.Act_status.Act_atk1;break;
+			case "atk2":stat = (int)Garden.Act_status.Act_atk2;break;
+			case "atk3":stat = (int)Garden.Act_status.Act_atk3;break;
+			case "atk4":stat = (int)Garden.Act_status.Act_atk4;break;
+			case "atk5":stat = (int)Garden.Act_status.Act_atk5;break;
+			case "atk6":stat = (int)Garden.Act_status.Act_atk6;break;
 			
 			default:stat = -1; break;
 			}
