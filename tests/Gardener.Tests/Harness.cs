@@ -67,6 +67,27 @@ namespace Gardener.Tests
             G.config_make();
         }
 
+        /// <summary>
+        /// Goes straight into a stage as the stage select does (area, stage, room and character),
+        /// and plays until the opening iris is done.
+        /// </summary>
+        public static Game Enter(int area, int stage, int room = 1, int chara = 0)
+        {
+            var g = new Game();
+            g.Set("area_cursor", (short)area);
+            g.Set("area", g.Get<string[]>("area_name")[area]);
+            g.Set("stage_nest", (short)1);
+            g.Set("stage_cursor", (short)stage);
+            g.Set("stage_id", stage);
+            g.Set("stage_room", room);
+            g.Set("player_id", chara);
+            g.Set("scene", (short)1);
+            g.Play("*35\n");
+            return g;
+        }
+
+        public short Scene => Get<short>("scene");
+
         /// <summary>Runs frames as Main does, until the key script ends.</summary>
         public Game Play(string keys)
         {
