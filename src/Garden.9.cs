@@ -262,7 +262,9 @@ namespace Gardener
             boss_event = false;
 
             // スタート地点にプレイヤー
-            Action_player_set(player_id, st_data.start_x[point_num] * 32, st_data.start_y[point_num] * 32);
+            start_x = st_data.start_x[point_num] * 32;
+            start_y = st_data.start_y[point_num] * 32;
+            Action_player_set(player_id, start_x, start_y);
             obj.hp[current_player] = pl_hp;
 
             // 敵・ギミック・素材
