@@ -65,17 +65,7 @@ namespace Gardener
 
             Action_gravity_control(num);
 
-            double new_x = obj.vx[num] + obj.el_vx[num] + obj.rvx[num];
-            double new_y = obj.vy[num] + obj.el_vy[num] + obj.rvy[num];
-            double[] status = Action_collide(obj.x[num], obj.y[num], new_x, new_y, obj.stat[num], obj.col_x[num], obj.col_y[num], obj.element[num], obj.pratform_down[num]);
-            Action_colresult_insert(num, status, ref new_x, ref new_y);
-            obj.x[num] += new_x;
-            obj.y[num] += new_y;
-            obj.rvx[num] = 0;
-            obj.rvy[num] = 0;
-            obj.el_vx[num] = 0;
-            obj.el_vy[num] = 0;
-            if (obj.land[num]) obj.vy[num] = 0;
+            Action_object_step(num);
 
             // 壁に当たったら向きを変える
             if (obj.wallflag[num] == 1) obj.direct[num] = (int)Object_Direct.left;

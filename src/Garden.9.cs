@@ -389,20 +389,8 @@ namespace Gardener
                 }
             }
 
-            //当たり判定と移動
-            double new_x = obj.vx[num] + obj.el_vx[num] + obj.rvx[num];
-            double new_y = obj.vy[num] + obj.el_vy[num] + obj.rvy[num];
-            double[] status = Action_collide(obj.x[num], obj.y[num], new_x, new_y, obj.stat[num], obj.col_x[num], obj.col_y[num], obj.element[num], obj.pratform_down[num]);
-            Action_colresult_insert(num, status, ref new_x, ref new_y);
-            obj.x[num] += new_x;
-            obj.y[num] += new_y;
             // いどうきょり
-            g_direct += Math.Sqrt(new_x * new_x + new_y * new_y);
-            obj.rvx[num] = 0;
-            obj.rvy[num] = 0;
-            obj.el_vx[num] = 0;
-            obj.el_vy[num] = 0;
-            if (obj.land[num]) obj.vy[num] = 0;
+            g_direct += Action_object_step(num);
 
             Action_landeffect(num);
             Action_chara_animation(num);
@@ -447,6 +435,25 @@ namespace Gardener
                     obj.pratform_cnt[num] = 0;
                 }
             }
+        }
+
+        /// <summary>
+        /// 当たり判定つきで1フレーム動かし、動いた距離を返す
+        /// </summary>
+        private double Action_object_step(int num)
+        {
+            double new_x = obj.vx[num] + obj.el_vx[num] + obj.rvx[num];
+            double new_y = obj.vy[num] + obj.el_vy[num] + obj.rvy[num];
+            double[] status = Action_collide(obj.x[num], obj.y[num], new_x, new_y, obj.stat[num], obj.col_x[num], obj.col_y[num], obj.element[num], obj.pratform_down[num]);
+            Action_colresult_insert(num, status, ref new_x, ref new_y);
+            obj.x[num] += new_x;
+            obj.y[num] += new_y;
+            obj.rvx[num] = 0;
+            obj.rvy[num] = 0;
+            obj.el_vx[num] = 0;
+            obj.el_vy[num] = 0;
+            if (obj.land[num]) obj.vy[num] = 0;
+            return Math.Sqrt(new_x * new_x + new_y * new_y);
         }
 
         /// <summary>
