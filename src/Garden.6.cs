@@ -1,7 +1,6 @@
 using System;
 using DxLibDLL;
 
-
 namespace Gardener
 {
     partial class Garden

@@ -53,6 +53,31 @@ namespace Gardener.Tests
         }
 
         [Fact]
+        public void Areas_open_one_by_one_as_the_last_stage_of_the_one_before_is_cleared()
+        {
+            var g = new Game();
+            var clear = g.Get<bool[]>("stage_clear");
+            var ini = g.Get<int[]>("stage_ini");
+            g.Set("scene", (short)3);
+            g.Play("*2\n");
+            Assert.Equal(1, g.Get<int>("area_num"));
+
+            clear[ini[0] + 2] = true;
+            clear[ini[2] + 5] = true;       // area 3 cleared while area 2 is not
+            g.Set("initialize", false);
+            g.Play("*2\n");
+            Assert.Equal(2, g.Get<int>("area_num"));
+            // the cursor refuses an area past area_num
+            g.Play("UP\nUP\n*2\nZ\n*2\n");
+            Assert.Equal(0, g.Get<short>("stage_nest"));
+
+            clear[ini[1] + 5] = true;
+            g.Set("initialize", false);
+            g.Play("*2\n");
+            Assert.Equal(4, g.Get<int>("area_num"));
+        }
+
+        [Fact]
         public void Key_config_takes_the_next_pad_button_for_the_chosen_key_and_saves_it()
         {
             var g = new Game().Play("*5\nDOWN\nZ\n*3\nDOWN\nPAD_6\n*3\n");
