@@ -296,6 +296,7 @@ namespace Gardener
                     // 最初のエリアのステージ選択から自動で歩く
                     arcade_play = true;
                     deth_count = 0;
+                    pl_hp = Player_hp;
                     area_ura = false;
                     area_cursor = 0;
                     area_x = 0;

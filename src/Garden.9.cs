@@ -14,8 +14,12 @@ namespace Gardener
             // 部屋1から（クリア後のイベントは部屋2から）
             if (stage_room == 1) clear_event = false;
             point_num = 0;
-            pl_hp = Player_hp;
-            if (!arcade_play) deth_count = 0;
+            // アーケードは体力と死亡数を持ち越す
+            if (!arcade_play)
+            {
+                pl_hp = Player_hp;
+                deth_count = 0;
+            }
             g_direct = 0;
             check_point = 0;
             resource = 0;

@@ -76,6 +76,7 @@ namespace Gardener.Tests
             var g = new Game();
             g.Set("area_cursor", (short)area);
             g.Set("area", g.Get<string[]>("area_name")[area]);
+            g.Set("area_ura", area >= 5);
             g.Set("stage_nest", (short)1);
             g.Set("stage_cursor", (short)stage);
             g.Set("stage_id", stage);
