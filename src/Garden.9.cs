@@ -66,7 +66,7 @@ namespace Gardener
             //扉・ワープ
             if (next_stage)
             {
-                if (fade_end)
+                if (fade_type == 3 && fade_end)
                 {
                     Action_mapmove();
                     fade_type = 2;
