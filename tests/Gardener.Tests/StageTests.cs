@@ -5,8 +5,9 @@ namespace Gardener.Tests
 {
     /// <summary>
     /// Playing a stage through the real loop. Entrance 1-3 (stage 2) room 1: start (2,12), gap at
-    /// columns 8-9; Entrance 1-2 (stage 1) room 1: start (2,12), left door (15,12),
-    /// goal post (27,12). The ground's top is at y 400, so a standing player is at y 384.
+    /// columns 8-9; Entrance 1-2 (stage 1) room 1: start (2,12), a pass-through floor
+    /// (8..10,11), left door (15,12), goal post (27,12). The ground's top is at y 400, so a
+    /// standing player is at y 384.
     /// </summary>
     public class StageTests
     {
@@ -29,6 +30,17 @@ namespace Gardener.Tests
             g.Play("*40\n");
             Assert.Equal(384, obj.y[0]);
             Assert.True(obj.land[0]);
+        }
+
+        [Fact]
+        public void A_pass_through_floor_is_jumped_onto_from_below_and_left_with_down()
+        {
+            var g = Game.Enter(0, 1);
+            g.Play("RIGHT *70\n*5\nZ *8\n*30\n");
+            Assert.Equal(320, g.Obj.y[0]);      // on the floor at (8..10,11)
+            Assert.True(g.Obj.land[0]);
+            g.Play("DOWN\n*30\n");
+            Assert.Equal(384, g.Obj.y[0]);
         }
 
         [Fact]
