@@ -300,12 +300,11 @@ namespace Gardener
 
         #region PLAYER
         /// <summary>
-        /// プレイヤーを作る
+        /// プレイヤーを作る（呼ぶ側が先にスロットを空けておく）
         /// </summary>
         private void Action_player_set(int id, double x, double y)
         {
             int num = current_player;
-            Action_object_dispose(num);
             obj.exist[num] = true;
             obj.element[num] = (int)Elements_name.Player;
             obj.x[num] = x;
