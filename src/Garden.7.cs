@@ -237,6 +237,7 @@ namespace Gardener
                 stage_nest++;
                 area = area_name[area_cursor];
                 stage_cursor = 0;
+                clear_event = st_data.stage_exist(area, stage_cursor, 2, "clear");
                 playable = Stage_playable_counter();
                 bg_id = Stage_bg_converter(area_cursor);
                 Action_se_player("decide.wav");
@@ -438,6 +439,7 @@ namespace Gardener
                     player_id = obj.id[current_player];
                     stage_id = stage_cursor;
                     stage_room = 2;
+                    unlocked_stage = false;
                     next_scene = 1;
                     Action_se_player("decide.wav");
                 }

@@ -304,6 +304,7 @@ namespace Gardener
                     area = area_name[area_cursor];
                     stage_nest = 1;
                     stage_cursor = 0;
+                    unlocked_stage = true;     // エリアの最後のステージの後は次のエリアへ
                     playable = Stage_playable_counter();
                     player_id = 0;
                     fade_type = 4;

@@ -95,14 +95,37 @@ namespace Gardener.Tests
             Assert.DoesNotContain("アーケード", g.Play("*3\n").Text);
 
             var clear = g.Get<bool[]>("stage_clear");
-            clear[g.Get<int[]>("stage_ini")[4] + 7] = true;
+            for (int i = 0; i <= g.Get<int[]>("stage_ini")[4] + 7; i++) clear[i] = true;
             g.Set("initialize", false);
             g.Play("*3\n");
             Assert.Contains("アーケード", g.LastText);
-            g.Play("DOWN\nZ\n*70\n*140\n");
+            g.Play("DOWN\nZ\n*265\n");
             Assert.True(g.Get<bool>("arcade_play"));
             Assert.Equal(1, g.Scene);
             Assert.Equal(1, g.Get<int>("stage_id"));
+
+            // 1-2 and 1-3 (over its gap) to their goal posts, then on into the next area
+            g.Play("RIGHT *291\n*5\nUP\n*100\nZ\n*300\nRIGHT *60\nRIGHT Z *14\nRIGHT *215\n*5\nUP\n*100\nZ\n*300\n");
+            Assert.Equal(0, g.Get<int>("deth_count"));
+            Assert.Equal("SpringPlain", g.Get<string>("area"));
+            Assert.Equal(1, g.Scene);
+            Assert.Equal(1, g.Get<int>("stage_id"));
+        }
+
+        [Fact]
+        public void Choosing_another_area_drops_the_after_clear_replay_of_the_stage_left()
+        {
+            var g = new Game();
+            var clear = g.Get<bool[]>("stage_clear");
+            for (int i = 0; i < 4; i++) clear[i] = true;      // Entrance and 2-1
+            g.Set("scene", (short)3);
+            g.Play("*2\nZ\n*2\nRIGHT\n*2\nRIGHT\n*2\n");
+            Assert.Contains("回想", g.LastText);           // 1-3 has an after-clear room
+            g.Play("X\n*2\nRIGHT\n*2\nZ\n*2\n");
+            Assert.Contains("2-1 SpringPlain 1", g.LastText);
+            Assert.DoesNotContain("回想", g.LastText);
+            g.Play("S\n*40\n");
+            Assert.Equal(3, g.Scene);
         }
     }
 }
