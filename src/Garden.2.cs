@@ -17,6 +17,7 @@ namespace Gardener
 
 			if(event_run == true) { 
 				event_read = true;
+				key_wait = false;
 				boss_event = true;
 				control_stop = true;
 			}

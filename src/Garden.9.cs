@@ -47,9 +47,6 @@ namespace Gardener
             // クリアタイマーは最初の部屋から
             Start_time = DX.GetNowCount();
 
-            if (area_ura) Action_sound_player((int)AreaMusic.Stage_ura, true);
-            else Action_sound_player((int)AreaMusic.Stage, true);
-
             // アイリスで開く
             if (fade_type == 3) fade_type = 2;
             initialize = true;
@@ -158,7 +155,8 @@ namespace Gardener
             }
             Action_stagim_general();
 
-            Event_general();
+            // リザルトとステージ終了のフェード中はイベントを始めない
+            if (!scene_change && !result_draw) Event_general();
             Action_camera();
 
             // リザルトはキーで閉じる
@@ -287,12 +285,14 @@ namespace Gardener
                 event_spone_id[e] = (short)num;
             }
 
-            // ボスの部屋
+            // ボスの部屋はボスの曲、ほかの部屋はステージの曲
             if (DX.FileRead_size("data/stage/" + area + "/stage_" + stage_id + "/" + stage_room + "_boss.txt") != -1)
             {
                 boss_room = true;
                 Action_sound_player((int)AreaMusic.Boss, true);
             }
+            else if (area_ura) Action_sound_player((int)AreaMusic.Stage_ura, true);
+            else Action_sound_player((int)AreaMusic.Stage, true);
 
             Action_camera();
         }
@@ -343,8 +343,9 @@ namespace Gardener
 
             if (obj.stat[num] == (int)Object_Stat.dead)
             {
-                // 体力が尽きたらやり直し
+                // 体力が尽きたらやり直し（落下は続ける）
                 obj.vx[num] = 0;
+                Action_gravity_control(num);
                 if (!map_restart && !result_draw)
                 {
                     map_restart = true;
@@ -383,6 +384,7 @@ namespace Gardener
                         break;
                     case 4://レール
                         Action_moverail(num);
+                        obj.landing[num] = false;
                         Action_gravity_control(num);
                         break;
                     default://歩行・ダッシュ

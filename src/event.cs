@@ -253,6 +253,7 @@ namespace Gardener
 
 						if(event_run == true) {
 							event_read = true;
+							key_wait = false;
 							control_stop = true;
 						}
 						// Only one event is handled per frame: the scan stops at the first touched

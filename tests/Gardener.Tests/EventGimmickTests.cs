@@ -8,7 +8,7 @@ namespace Gardener.Tests
     /// at (4,12) whose script shows a message and a picture, waits and gives recipe 0 (a spring
     /// from two material 1), materials at (6,12) and (7,12), a spring at (10,12). Room 2: a blue
     /// switch at (12,12) that swaps the blue tiles at (15..18,10). Entrance 1-3's character calls
-    /// the ending.
+    /// the ending; so does the one at (27,12) in GimicCastle's last stage, after the result.
     /// </summary>
     public class EventGimmickTests
     {
@@ -34,6 +34,17 @@ namespace Gardener.Tests
             Assert.False(g.Get<bool>("control_stop"));
             Assert.False(g.Get<picture>("pict").exist[0]);
             Assert.True(g.Get<bool[]>("recipe")[0]);
+        }
+
+        [Fact]
+        public void Talking_again_starts_the_script_at_its_first_message()
+        {
+            var g = Talk(Game.Enter(0, 0));
+            g.Play("Z\n*45\n");
+            Assert.False(g.Get<bool>("event_run"));
+            g.Play("Z\n*5\n");
+            Assert.True(g.Get<bool>("event_run"));
+            Assert.False(g.Get<picture>("pict").exist[0]);
         }
 
         [Fact]
@@ -90,6 +101,20 @@ namespace Gardener.Tests
             g.Play("*300\n");
             Assert.Contains("ひょうか：", g.Text);
             Assert.Contains("Entrance 1", g.Text);
+        }
+
+        [Fact]
+        public void The_front_sides_last_stage_ends_in_its_result_the_ending_roll_and_the_title()
+        {
+            var g = Game.Enter(4, 7);
+            g.Play("RIGHT *293\n*5\nZ\n*60\nZ\n*100\n");
+            Assert.Contains("りざると", g.LastText);
+            Assert.True(g.Get<bool[]>("stage_clear")[g.Get<int[]>("stage_ini")[4] + 7]);
+            g.Play("Z\n*40\n");
+            Assert.Equal(5, g.Scene);
+            g.Play("C *800\n*300\nZ\n*160\n");
+            Assert.Equal(0, g.Scene);
+            Assert.Contains("アーケード", g.LastText);
         }
     }
 }
