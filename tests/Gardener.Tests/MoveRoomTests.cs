@@ -4,12 +4,31 @@ using Xunit;
 namespace Gardener.Tests
 {
     /// <summary>
-    /// Moves and blocks that only these rooms reach, played by Dolce: Entrance 1-1 (stage 0) room
-    /// 7, entered at its start (2,12), with the goal post at (27,12).
+    /// Moves and blocks that only these rooms reach, played by Dolce: Entrance 1-1 (stage 0) rooms
+    /// 6 to 7, each entered at its start (2,12) and left by a left door at (27,12) to the next one
+    /// (room 6: at (27,4); room 7 has the goal post there).
+    /// Room 6: material 5 at (4,12), magnet 15 at (7..12,6) over a ledge at (11..18,9..12), magnet
+    /// 16 at (15..20,2) over a ledge at (19..29,5..12).
     /// Room 7: material 7 at (4,12), a pit at columns 10..16.
     /// </summary>
     public class MoveRoomTests
     {
+        [Fact]
+        public void X_with_material_5_floats_to_magnet_15_and_letting_go_makes_it_6_for_magnet_16()
+        {
+            var g = Game.Enter(0, 0, 6);
+            var mat = g.Get<material>("mat");
+            g.Play("RIGHT *62\n*5\nX *40\n");
+            Assert.Equal(26, g.Obj.stat[0]);
+            Assert.Equal(224, g.Obj.y[0]);          // under magnet 15 at row 6
+            g.Play("X RIGHT *45\n*30\n");
+            Assert.Equal(256, g.Obj.y[0]);          // on the first ledge
+            Assert.Equal(0, mat.material_num[5]);
+            Assert.Equal(1, mat.material_num[6]);
+            g.Play("RIGHT *45\n*5\nX *40\n");
+            Assert.Equal(96, g.Obj.y[0]);           // under magnet 16 at row 2
+        }
+
         [Fact]
         public void Z_again_in_the_air_with_material_7_dashes_the_player_across_the_pit()
         {
