@@ -5,14 +5,29 @@ namespace Gardener.Tests
 {
     /// <summary>
     /// Moves and blocks that only these rooms reach, played by Dolce: Entrance 1-1 (stage 0) rooms
-    /// 6 to 7, each entered at its start (2,12) and left by a left door at (27,12) to the next one
+    /// 5 to 7, each entered at its start (2,12) and left by a left door at (27,12) to the next one
     /// (room 6: at (27,4); room 7 has the goal post there).
+    /// Room 5: material 8 at (5,12), lock 17 at (9,12) under its 18s at (9,10..11); material 9 at
+    /// (13,12), lock 19 at (17,12) under its 20s at (17,10..11).
     /// Room 6: material 5 at (4,12), magnet 15 at (7..12,6) over a ledge at (11..18,9..12), magnet
     /// 16 at (15..20,2) over a ledge at (19..29,5..12).
     /// Room 7: material 7 at (4,12), a pit at columns 10..16.
     /// </summary>
     public class MoveRoomTests
     {
+        [Fact]
+        public void Materials_8_and_9_open_locks_17_and_19_with_the_parts_above_them()
+        {
+            var g = Game.Enter(0, 0, 5);
+            var map = g.Get<short[,]>("map_collision");
+            var mat = g.Get<material>("mat");
+            g.Play("RIGHT *230\n");
+            Assert.Equal(new short[] { 0, 0 }, new[] { map[9, 12], map[9, 10] });
+            Assert.Equal(new short[] { 0, 0 }, new[] { map[17, 12], map[17, 10] });
+            Assert.Equal(0, mat.material_num[8] + mat.material_num[9]);
+            Assert.True(g.Obj.x[0] > 18 * 32);
+        }
+
         [Fact]
         public void X_with_material_5_floats_to_magnet_15_and_letting_go_makes_it_6_for_magnet_16()
         {
