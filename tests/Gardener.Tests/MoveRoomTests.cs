@@ -5,8 +5,10 @@ namespace Gardener.Tests
 {
     /// <summary>
     /// Moves and blocks that only these rooms reach, played by Dolce: Entrance 1-1 (stage 0) rooms
-    /// 5 to 7, each entered at its start (2,12) and left by a left door at (27,12) to the next one
+    /// 4 to 7, each entered at its start (2,12) and left by a left door at (27,12) to the next one
     /// (room 6: at (27,4); room 7 has the goal post there).
+    /// Room 4: a red switch at (6,12), a red bridge (14) at (10..11,13) over a pit, a red wall (13)
+    /// at (16,10..12).
     /// Room 5: material 8 at (5,12), lock 17 at (9,12) under its 18s at (9,10..11); material 9 at
     /// (13,12), lock 19 at (17,12) under its 20s at (17,10..11).
     /// Room 6: material 5 at (4,12), magnet 15 at (7..12,6) over a ledge at (11..18,9..12), magnet
@@ -15,6 +17,20 @@ namespace Gardener.Tests
     /// </summary>
     public class MoveRoomTests
     {
+        [Fact]
+        public void The_red_switch_opens_the_red_wall_and_shuts_the_red_bridge()
+        {
+            var g = Game.Enter(0, 0, 4);
+            var map = g.Get<short[,]>("map_collision");
+            Assert.Equal(13, map[16, 12]);
+            Assert.Equal(14, map[10, 13]);
+            g.Play("RIGHT *200\n");
+            Assert.Equal(14, map[16, 12]);
+            Assert.Equal(13, map[10, 13]);
+            Assert.True(g.Obj.x[0] > 17 * 32);
+            Assert.Equal(384, g.Obj.y[0]);
+        }
+
         [Fact]
         public void Materials_8_and_9_open_locks_17_and_19_with_the_parts_above_them()
         {
