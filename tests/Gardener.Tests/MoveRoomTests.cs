@@ -5,8 +5,10 @@ namespace Gardener.Tests
 {
     /// <summary>
     /// Moves and blocks that only these rooms reach, played by Dolce: Entrance 1-1 (stage 0) rooms
-    /// 4 to 7, each entered at its start (2,12) and left by a left door at (27,12) to the next one
+    /// 3 to 7, each entered at its start (2,12) and left by a left door at (27,12) to the next one
     /// (room 6: at (27,4); room 7 has the goal post there).
+    /// Room 3: rail (8) on the floor at (8..13,13) and (18..21,13), a rail slope down (10) at
+    /// (14,13) and up (9) at (17,13), rail at (14..17,14) under them.
     /// Room 4: a red switch at (6,12), a red bridge (14) at (10..11,13) over a pit, a red wall (13)
     /// at (16,10..12).
     /// Room 5: material 8 at (5,12), lock 17 at (9,12) under its 18s at (9,10..11); material 9 at
@@ -17,6 +19,24 @@ namespace Gardener.Tests
     /// </summary>
     public class MoveRoomTests
     {
+        [Fact]
+        public void A_rail_carries_the_player_down_and_up_its_slopes_and_throws_it_off_at_its_end()
+        {
+            var g = Game.Enter(0, 0, 3);
+            g.Play("RIGHT *70\n");
+            Assert.Equal(4, g.Obj.mode[0]);
+            double low = 384;
+            for (int f = 0; f < 180; f++)
+            {
+                g.Play("\n");
+                low = Math.Max(low, g.Obj.y[0]);
+            }
+            Assert.InRange(low, 416, 424);          // down on the rail at row 14
+            Assert.True(g.Obj.x[0] > 22 * 32);
+            Assert.Equal(384, g.Obj.y[0]);
+            Assert.NotEqual(4, g.Obj.mode[0]);
+        }
+
         [Fact]
         public void The_red_switch_opens_the_red_wall_and_shuts_the_red_bridge()
         {
