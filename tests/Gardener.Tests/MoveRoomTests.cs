@@ -6,7 +6,8 @@ namespace Gardener.Tests
     /// <summary>
     /// Moves and blocks that only these rooms reach, played by Dolce: Entrance 1-1 (stage 0) rooms
     /// 3 to 7, each entered at its start (2,12) and left by a left door at (27,12) to the next one
-    /// (room 6: at (27,4); room 7 has the goal post there).
+    /// (room 6: at (27,4); room 7 has the goal post there). Room 2's left door at (6,12) leads to
+    /// room 3.
     /// Room 3: rail (8) on the floor at (8..13,13) and (18..21,13), a rail slope down (10) at
     /// (14,13) and up (9) at (17,13), rail at (14..17,14) under them.
     /// Room 4: a red switch at (6,12), a red bridge (14) at (10..11,13) over a pit, a red wall (13)
