@@ -39,6 +39,17 @@ namespace Gardener.Tests
         }
 
         [Fact]
+        public void The_player_jumps_off_a_rail_it_landed_on_from_the_air()
+        {
+            var g = Game.Enter(0, 0, 3);
+            g.Play("RIGHT *45\nRIGHT Z *14\nRIGHT *20\n");
+            Assert.Equal(4, g.Obj.mode[0]);
+            Assert.Equal(384, g.Obj.y[0]);
+            g.Play("RIGHT Z *5\n");
+            Assert.True(g.Obj.y[0] < 384 - 16);
+        }
+
+        [Fact]
         public void The_red_switch_opens_the_red_wall_and_shuts_the_red_bridge()
         {
             var g = Game.Enter(0, 0, 4);
