@@ -62,11 +62,11 @@ namespace Gardener
 
         /// <summary>
         /// Loads one routine script per enemy, named after its graphic file minus the 4-character
-        /// extension (e.g. "bat.png" gives "bat.txt"). Only slots 1 to 63 are scanned.
+        /// extension (e.g. "bat.png" gives "bat.txt"). Only slots 0 to 63 are scanned.
         /// </summary>
         public void Enemy_rutainload()
         {
-            for (int i = 1; i < 64; i++)
+            for (int i = 0; i < 64; i++)
             {
                 if (grafic_name[i] == null) continue;
                 int s = grafic_name[i].Length - 4;

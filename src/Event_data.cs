@@ -101,6 +101,7 @@ namespace Gardener {
             string[] order = new string[database_max];
             chara_id = 0; chara_gnum = 0;
             x = 0; y = 0; fukidashi = true; key_type = 0;
+            trigger_type = 0; illust = 0;
             line = 0;
             strings = new string[database_max, 64];
             int i = 0;

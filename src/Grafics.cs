@@ -49,6 +49,7 @@ namespace Gardener
             full_y = DX.LoadGraph(graph_file);
 
             DX.GetGraphSize(full_y, out graphx, out graphy);
+            DX.DeleteGraph(full_y);
 
             // by_x and by_y are the cell count per row and column, derived from the pixel size: a
             // 256x128 sheet with 32x32 cells gives 8 by 4, so 32 handles.
@@ -85,6 +86,7 @@ namespace Gardener
                 full_y = DX.LoadGraph(graph_file);
 
                 DX.GetGraphSize(full_y, out graphx, out graphy);
+                DX.DeleteGraph(full_y);
 
                 by_x = graphx / div_x;
                 by_y = graphy / div_y;
@@ -123,6 +125,7 @@ namespace Gardener
                 full_y = DX.LoadGraph(graph_file);
 
                 DX.GetGraphSize(full_y, out graphx, out graphy);
+                DX.DeleteGraph(full_y);
 
                 by_x = graphx / div_x[i];
                 by_y = graphy / div_y[i];

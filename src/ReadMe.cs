@@ -89,12 +89,14 @@ namespace Gardener
             string Stage_str = "stage_" + Convert.ToString(_stage);
             string room_str = Convert.ToString(room) + "_" + _exword + ".tmx";
             string File_name = "data/stage/" + area + "/" + Stage_str + "/" + room_str;
-            if (DX.FileRead_open(File_name) == 0)
+            int fileNo = DX.FileRead_open(File_name);
+            if (fileNo == 0)
             {
                 exist = false;
                 room_str = Convert.ToString(room) + ".tmx";
                 File_name = "data/stage/" + area + "/" + Stage_str + "/" + room_str;
             }
+            else DX.FileRead_close(fileNo);
             Stage_XmlReader(File_name);
             return exist;
         }
@@ -113,10 +115,12 @@ namespace Gardener
             string Stage_str = "stage_" + Convert.ToString(_stage);
             string room_str = Convert.ToString(room) + "_" + _exword + ".tmx";
             string File_name = "data/stage/" + area + "/" + Stage_str + "/" + room_str;
-            if (DX.FileRead_open(File_name) == 0)
+            int fileNo = DX.FileRead_open(File_name);
+            if (fileNo == 0)
             {
                 exist = false;
             }
+            else DX.FileRead_close(fileNo);
             return exist;
         }
 
@@ -240,16 +244,16 @@ namespace Gardener
 
             Console.Write("\n");
             // Resets the indexes for the interpreting pass. i, j and k hold the tileset indexes of
-            // enemy, gimic and material, and stay 0 when a map lacks that tileset.
+            // enemy, gimic and material, and stay -1 when a map lacks that tileset.
             id = 0;
             ID = 0;
             chipnum = 0;
             cell = 0;
             layer = 0;
             tile_id = new string[database_max];
-            i = 0;
-            j = 0;
-            k = 0;
+            i = -1;
+            j = -1;
+            k = -1;
             tmp_name = "";
             en_num = 0;
             gi_num = 0;
@@ -334,10 +338,12 @@ namespace Gardener
                                 if (node_name[F_loop] == "image")
                                 {
                                     if (element_name[F_loop, u] == "source")
+                                    {
                                         stage_bg_name = element_value[F_loop, u];
-                                    //stage_bg_nameが最後に代入された物が最終的な値になる
-                                    int substr_count = stage_bg_name.IndexOf("/", 6);
-                                    stage_bg_name = stage_bg_name.Substring(substr_count + 1);
+                                        //stage_bg_nameが最後に代入された物が最終的な値になる
+                                        int substr_count = stage_bg_name.IndexOf("/", 6);
+                                        stage_bg_name = stage_bg_name.Substring(substr_count + 1);
+                                    }
                                 }
                             }
                             if (node_name[F_loop] == "layer")
@@ -369,13 +375,13 @@ namespace Gardener
                                     // IDs inside the enemy tileset range become 1-based enemy
                                     // numbers. For example, with firstgid 100, ID 103 becomes
                                     // enemy 4. eneid numbers the placements in reading order.
-                                    if (tile_firstgid[i] <= ID && ID <= tile_firstgid[i] + tile_count[i] - 1)
+                                    if (i >= 0 && tile_firstgid[i] <= ID && ID <= tile_firstgid[i] + tile_count[i] - 1)
                                     {
                                     stage_enemy[X, Y] = ID - tile_firstgid[i] + 1;
                                     stage_eneid[X, Y] = en_num;
                                     en_num++;
                                     }
-                                    else if (tile_firstgid[j] <= ID && ID <= tile_firstgid[j] + tile_count[j] - 1)
+                                    else if (j >= 0 && tile_firstgid[j] <= ID && ID <= tile_firstgid[j] + tile_count[j] - 1)
                                     {
                                         stage_gimic[X, Y] = ID - tile_firstgid[j] + 1;
                                         stage_gimid[X, Y] = gi_num;
@@ -389,7 +395,7 @@ namespace Gardener
                                     }
                                     gi_num++;
                                     }
-                                else if (tile_firstgid[k] <= ID && ID <= tile_firstgid[k] + tile_count[k] - 1)
+                                else if (k >= 0 && tile_firstgid[k] <= ID && ID <= tile_firstgid[k] + tile_count[k] - 1)
                                 {
                                     stage_material[X, Y] = ID - tile_firstgid[k] + 1;
                                     stage_matid[X, Y] = ma_num;
@@ -405,11 +411,12 @@ namespace Gardener
                                         chip_cell = ID - tile_firstgid[chip_count] + 1;
                                         // Mask and Cover layers never change collision. On other
                                         // layers, a nonzero collision value overwrites whatever an
-                                        // earlier layer set for that cell, so the last layer wins.
+                                        // earlier layer set for that cell, so the last layer wins. A
+                                        // tileset with no collider.csv row (ID_max) has no collision.
                                         if (layer_name[layer] == "Mask" || layer_name[layer] == "Cover")
                                         {
                                         }
-                                        else if (collide_option[stage_chip_id[chip_count], chip_cell] != 0)
+                                        else if (stage_chip_id[chip_count] != ID_max && collide_option[stage_chip_id[chip_count], chip_cell] != 0)
                                         {
                                             stage_collide[X, Y] = collide_option[stage_chip_id[chip_count], chip_cell];
                                         }

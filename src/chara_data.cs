@@ -54,9 +54,7 @@ namespace Gardener {
 
 			}
 
-			// Uses the division and centre values from character.csv, not the fdiv/fcenter values
-			// read just above.
-			fase_handle = Grafics.Load_grafics (fase_name,"character/",div_x,div_y,center_x,center_y);
+			fase_handle = Grafics.Load_grafics (fase_name,"character/",fdiv_x,fdiv_y,fcenter_x,fcenter_y);
 
 			// The trailing null ends the list for the loader.
 			fase_name = new string[] {"dolce.png","elsapa.png","lion.png","kurousa.png","kurousaEA.png",null};
@@ -91,6 +89,7 @@ namespace Gardener {
 					ru [line] = strLine.ToString();
 					line++;
 				}
+				DX.FileRead_close(file_handle);
 
 				string[] runner_name = new string[anime_max];
 				int l;

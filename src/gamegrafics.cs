@@ -129,8 +129,7 @@ namespace Gardener {
 
 		/// <summary>
 		/// Each row adds a key frame to the effect named in column 0; an "end" graphic sets the
-		/// total length instead. Rows for an unknown effect name give -1, and the index then
-		/// throws.
+		/// total length instead. Rows for an unknown effect name give -1 and are skipped.
 		/// </summary>
 		public void effect_dataload(){
 
@@ -148,6 +147,7 @@ namespace Gardener {
 			for(i = 1; i < database_max; i++) {
 				if(strings [i, 0] == null) return ;
 				ef_num = effect_name_convert(strings [i, 0]);
+				if(ef_num == -1) continue;
 				// The "end" row also writes its frame into the next key slot, but number is not
 				// advanced, so a later row overwrites it.
 				key_flame[ef_num,number[ef_num]] = Convert.ToInt32 (strings [i, 1]);
@@ -275,8 +275,8 @@ namespace Gardener {
 		public int[] craft_type = new int[256];
 		public int[] craft_id = new int[256];
 
-		public int[,] craft_material = new int[256,4];
-		public int[,] craft_matnum = new int[256,4];
+		public int[,] craft_material = new int[256,8];
+		public int[,] craft_matnum = new int[256,8];
 
 		// craft.csv のデータを読み込む
 		public void Craft_dataload(){
@@ -291,7 +291,7 @@ namespace Gardener {
 
 				//クラフト素材
 				
-				for(int j = 1 ; j < 256 ; j++){
+				for(int j = 1 ; j <= craft_material.GetLength(1) ; j++){
 					if( strings[ i , j*2 ] == null) break;	
 					
 					craft_material [i - 1, j - 1] = Convert.ToInt32 (strings [i, j*2]);

@@ -34,6 +34,10 @@ namespace Gardener.Tests
             Assert.Equal(xs[turn], xs[turn + 29]);                 // waited 30 frames
             Assert.True(xs[xs.Count - 1] > xs[turn + 29]);         // turned back
             Assert.Equal(1, g.Obj.direct[e]);
+            // the table's first enemy, a walker too, has the same routine
+            var en = g.Get<Enemy_data>("en_data");
+            Assert.NotEqual(0, en.line[0]);
+            Assert.Equal(en.line[1], en.line[0]);
         }
 
         [Fact]

@@ -53,5 +53,30 @@ namespace Gardener.Tests
             Assert.Null(s[2, 1]);
             Assert.Equal("end", s[3, 0]);
         }
+
+        [Fact]
+        public void An_object_file_without_trigger_or_illust_gets_their_defaults_after_one_that_had_them()
+        {
+            Harness.Clean();
+            DX.DxLib_Init();
+            Directory.CreateDirectory("data/stage/TestArea/stage_0");
+            File.WriteAllText("data/stage/TestArea/stage_0/1_0.txt", "@position 3,12\n@trigger 1\n@illust sample.png\nend\n");
+            File.WriteAllText("data/stage/TestArea/stage_0/1_1.txt", "@position 5,12\nend\n");
+            var ev = new Event_data();
+            try
+            {
+                Assert.True(ev.event_objdata_set("TestArea", "0/1_0"));
+                Assert.Equal(1, ev.trigger_type);
+                Assert.True(ev.illust > 0);
+                Assert.True(ev.event_objdata_set("TestArea", "0/1_1"));
+            }
+            finally
+            {
+                Directory.Delete("data/stage/TestArea", true);
+            }
+            Assert.Equal(5, ev.x);
+            Assert.Equal(0, ev.trigger_type);
+            Assert.Equal(0, ev.illust);
+        }
     }
 }

@@ -202,6 +202,26 @@ namespace Gardener.Tests
         }
 
         [Fact]
+        public void A_recipe_of_five_materials_loads_whole_and_crafts_only_from_all_of_them()
+        {
+            const string path = "data/database/craft.csv";
+            var kept = System.IO.File.ReadAllBytes(path);
+            System.IO.File.WriteAllText(path, "craft_type,craft_id,material,count\n4,10,1,1,2,1,3,1,4,2,5,1\n");
+            var mt = Get<material_data>("mt_data");
+            try { mt.Craft_dataload(); }
+            finally { System.IO.File.WriteAllBytes(path, kept); }
+            Assert.Equal(5, mt.craft_material[0, 4]);
+
+            var mat = Get<material>("mat");
+            for (int m = 1; m <= 4; m++) mat.material_num[m] = 2;
+            Assert.False((bool)Call("Action_craft_chcecker", 0));
+            mat.material_num[5] = 1;
+            Assert.True((bool)Call("Action_craft_chcecker", 0));
+            Call("Action_craft_consapt", 0);
+            Assert.Equal(new[] { 1, 1, 1, 0, 0 }, new[] { mat.material_num[1], mat.material_num[2], mat.material_num[3], mat.material_num[4], mat.material_num[5] });
+        }
+
+        [Fact]
         public void Playable_stages_stop_at_the_first_recorded_stage_not_cleared()
         {
             var st = Get<stage_data>("st_data");
