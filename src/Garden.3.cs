@@ -1218,8 +1218,8 @@ namespace Gardener
             }
             else
             {
-                if (obj.vx[num] > Friction) obj.vx[num] -= (Friction * 0.5);
-                if (obj.vx[num] < -Friction) obj.vx[num] += (Friction * 0.5);
+                if (obj.vx[num] > Friction * 0.5) obj.vx[num] -= (Friction * 0.5);
+                if (obj.vx[num] < -Friction * 0.5) obj.vx[num] += (Friction * 0.5);
                 if (Math.Abs(obj.vx[num]) <= Friction * 0.5)
                 {
                     //けつまつ

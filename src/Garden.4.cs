@@ -450,7 +450,7 @@ namespace Gardener
                 {
 					int orbit=(int)obj.child_ef[num];
 					
-					add_ef = Action_effect_appear(num,"wave.png",0,ef.x[orbit]-Max_speed*ef.direct[num],ef.y[orbit]-Max_speed,0,0,ef.direct[num]);
+					add_ef = Action_effect_appear(num,"wave.png",0,ef.x[orbit]-Max_speed*ef.direct[orbit],ef.y[orbit]-Max_speed,0,0,ef.direct[orbit]);
 					
 					
 					ef.blender[add_ef]=1;
@@ -478,6 +478,7 @@ namespace Gardener
 					obj.stat[num] = 0;
 					obj.gravity[num] = true;
 					obj.flict[num]=true;
+					obj.child_ef[num]=-1;
 					// Setting move_count to 128 moves it past every frame check of this move.
 					obj.move_count[num] = 128;
 				}
@@ -507,7 +508,7 @@ namespace Gardener
 				}
 				if(obj.move_count[num]==10){
 					int _power = 16;//16
-					var s = Action_hit_appear(obj.element[num],add_ef,3,0.0,0.0,128,96,_power);//128 96
+					var s = Action_hit_appear(obj.element[num],num,obj.element[num],0.0,0.0,128,96,_power);//128 96
 					hit.el_vx[s] = 10.0 * obj.direct[num];
 					hit.el_vy[s] = -5.0;
 					hit.power[s] = 4;
@@ -776,7 +777,7 @@ namespace Gardener
 				obj.vy[num]=Math.Min(obj.vy[num],13.0*1.6);
 				if(obj.move_count[num]>=5 && obj.move_count[num]<7){
 					_start+=Math.PI/4;
-				}else if(obj.move_count[num]<9){
+				}else if(obj.move_count[num]>=7 && obj.move_count[num]<9){
 					_start+=Math.PI/2;
 				}else if(obj.move_count[num]<13){
 					_start+=Math.PI*3/4;

@@ -68,9 +68,7 @@ namespace Gardener
                             Action_effect_dispose(obj.child_ef[num]);
                             obj.child_ef[num] = -1;
                         }
-                        // child_ef is set to 0 rather than -1 after disposal, so the next ">= 0"
-                        // check in a later frame treats effect slot 0 as owned by this character.
-                        obj.child_ef[num] = 0;
+                        obj.child_ef[num] = -1;
                         obj.stat[num] = 6;
 
                         // Spawned 32 pixels ahead in the facing direction, at 12 pixels per frame
@@ -103,7 +101,7 @@ namespace Gardener
                             Action_effect_dispose(obj.child_ef[num]);
                             obj.child_ef[num] = -1;
                         }
-                        obj.child_ef[num] = 0;
+                        obj.child_ef[num] = -1;
                         // The charged ball moves at Max_speed on both axes; it has twice the hit
                         // size of the small shot (64 by 64) and power 4.
                         int ef_num_1 = Action_effect_appear(num, "Energy_ball_2.png", 0, obj.x[num] + 32 * obj.direct[num], obj.y[num] + 2, obj.direct[num] * Max_speed, Max_speed, obj.direct[num]);
@@ -137,7 +135,7 @@ namespace Gardener
                         Action_effect_dispose(obj.child_ef[num]);
                         obj.child_ef[num] = -1;
                     }
-                    obj.child_ef[num] = 0;
+                    obj.child_ef[num] = -1;
                 }
                 return -1;
             }

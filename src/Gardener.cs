@@ -81,12 +81,9 @@ namespace Gardener {
                     if (hitkey[45] == 1) {
                         obj.stat[num] = 29;
                         obj.move_count[num] = 0;
-                    }
-
-                    // With no arrow key held, the character goes back to idle. This also cuts
-                    // short a spin just started by key 45.
-                    if (hitkey[203] == 0 && hitkey[205] == 0 &&
+                    } else if (hitkey[203] == 0 && hitkey[205] == 0 &&
                         hitkey[200] == 0 && hitkey[208] == 0) {
+                        // With no arrow key held, the character goes back to idle.
                         obj.stat[num] = 0;
                         obj.move_count[num] = 0;
                     }
@@ -547,12 +544,11 @@ namespace Gardener {
                 gimic_check[i] = false;
             }
 
-            // There is no upper bound check on x, so the camera must not come within 25 tiles of
-            // the stage's right edge.
+            // Columns outside the stage are skipped.
             for (xx = -2; xx < 25; xx++) {
                 for (yy = 0; yy < stage_height; yy++) {
                     int x = xx + wid;
-                    if (x < 0) continue;
+                    if (x < 0 || x >= stage_width) continue;
 
                     //敵配置
                     if (st_data.stage_enemy[x, yy] > 0) {

@@ -10,14 +10,19 @@ namespace Gardener
 		//イベントの追加
 		int Action_event_spawn(int id, double x, double y, double _colx, double _coly, int _event_id)
 		{
-			// Stays -1 when every slot is taken, so the store below then indexes with -1 instead
-			// of reporting a full table like the gimic and material spawners do.
+			// Stays -1 when every slot is taken; 255 is then reported as a full table, as the
+			// gimic and material spawners do.
 			int num = -1;
 			for (int i = 0; i < object_max; i++)
 			{
 				if (obj.exist[i]) continue;
 				num = i;
 				break;
+			}
+			if (num == -1)
+			{
+				C_write("object_full!!");
+				return 255;
 			}
 			obj.exist[num] = true;
 			obj.element[num] = (int)Elements_name.Event;

@@ -55,10 +55,9 @@ namespace Gardener
 		int Action_gimic_check(int x, int y)
 		{
 			int ck = 0;
-			// Pixel to 32-pixel tile. Integer division rounds toward zero, so x from -31 to -1
-			// still lands on column 0.
-			int chip_x = x / 32;
-			int chip_y = y / 32;
+			// Pixel to 32-pixel tile, rounded down, so x from -31 to -1 lands on column -1.
+			int chip_x = (int)Math.Floor(x / 32.0);
+			int chip_y = (int)Math.Floor(y / 32.0);
 
 			// Left, right and bottom edges count as solid (1); above the map counts as open (0) so
 			// objects can go up out of view.
@@ -383,7 +382,7 @@ namespace Gardener
 				case (int)Gimic_name.booli://ぼうり
 					// Stops when the gimic is within 32 pixels of either end of the map, so the
 					// push does not carry the object off the map.
-					if (obj.x[num_gim] - (double)32 < 0 ||  obj.x[num_gim] + 32 > (stage_width + 1) * 32)
+					if (obj.x[num_gim] - (double)32 < 0 ||  obj.x[num_gim] + 32 > stage_width * 32)
 					{
 						obj.handle[num_gim] = 0;
 						obj.gimcnt[num_gim] = 0;

@@ -187,7 +187,7 @@ namespace Gardener.Tests
         }
 
         [Fact]
-        public void The_effect_pool_answers_minus_one_when_full_and_a_hit_lasts_end_minus_one_frames()
+        public void A_full_effect_pool_answers_minus_one_a_full_object_table_255_and_a_hit_lasts_end_minus_one_frames()
         {
             for (int i = 0; i < 256; i++) Assert.Equal(i, (int)Call("Action_effect_appear", 0, "x", 0, 0.0, 0.0, 0.0, 0.0, 1));
             Assert.Equal(-1, (int)Call("Action_effect_appear", 0, "x", 0, 0.0, 0.0, 0.0, 0.0, 1));
@@ -199,6 +199,10 @@ namespace Gardener.Tests
             Assert.True(hit.exist[h]);
             Call("Action_hit_general");
             Assert.False(hit.exist[h]);
+
+            // a full object table answers 255 to an event object, as to a gimmick
+            for (int i = 0; i < 256; i++) obj.exist[i] = true;
+            Assert.Equal(255, (int)Call("Action_event_spawn", 7, 0.0, 0.0, 32.0, 32.0, 0));
         }
 
         [Fact]

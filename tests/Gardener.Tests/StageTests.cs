@@ -7,7 +7,7 @@ namespace Gardener.Tests
     /// Playing a stage through the real loop. Entrance 1-3 (stage 2) room 1: start (2,12), gap at
     /// columns 8-9; Entrance 1-2 (stage 1) room 1: start (2,12), a pass-through floor
     /// (8..10,11), left door (15,12), goal post (27,12). The ground's top is at y 400, so a
-    /// standing player is at y 384.
+    /// standing player is at y 384. Entrance 1-1 room 2 has a pool at (20..22,11..12).
     /// </summary>
     public class StageTests
     {
@@ -101,6 +101,18 @@ namespace Gardener.Tests
 
             g.Play("S\n*30\nDOWN\nZ\n*40\n");
             Assert.Equal(3, g.Scene);
+        }
+
+        [Fact]
+        public void Elsapa_swims_comes_to_rest_when_let_go_and_spins_on_X_with_no_arrow_held()
+        {
+            var g = Game.Enter(0, 0, 2, chara: 1);
+            g.Obj.x[0] = 21 * 32;
+            g.Play("*5\nRIGHT *3\n*15\n");
+            Assert.Equal(3, g.Obj.mode[0]);
+            Assert.Equal(0, g.Obj.vx[0]);
+            g.Play("X\n");
+            Assert.Equal(29, g.Obj.stat[0]);
         }
     }
 }
