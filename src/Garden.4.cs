@@ -775,9 +775,11 @@ namespace Gardener
 				obj.vy[num]+=1.5;
 				// Fall speed is capped at 13 × 1.6 = 20.8.
 				obj.vy[num]=Math.Min(obj.vy[num],13.0*1.6);
-				if(obj.move_count[num]>=5 && obj.move_count[num]<7){
+				if(obj.move_count[num]<5){
+					// Frames 1–4 keep -π/20.
+				}else if(obj.move_count[num]<7){
 					_start+=Math.PI/4;
-				}else if(obj.move_count[num]>=7 && obj.move_count[num]<9){
+				}else if(obj.move_count[num]<9){
 					_start+=Math.PI/2;
 				}else if(obj.move_count[num]<13){
 					_start+=Math.PI*3/4;
