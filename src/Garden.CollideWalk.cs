@@ -125,12 +125,12 @@ namespace Gardener
                     // both axes.
                     if (dirf_x <= sizf_x && dirf_y <= sizf_y)
                     {
-                        // A chip-2 floor lets the body drop through when trigger[208] is set or
+                        // A chip-2 floor lets the body drop through when DOWN is pressed or
                         // the caller passes pratform; slot 8 reports it and the vertical pass
                         // stops without pushing out.
                         if (chip == 2)
                         {
-                            if (trigger[208] == 1)
+                            if (trigger[DX.KEY_INPUT_DOWN] == 1)
                             {
                                 //スルーおろし
                                 cor_val[8] = 1;

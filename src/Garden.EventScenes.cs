@@ -66,7 +66,7 @@ namespace Gardener
         void Action_menu_open()
         {
             // 決定要求で開始
-            if (trigger[31] == 1 && !map_restart)
+            if (trigger[DX.KEY_INPUT_S] == 1 && !map_restart)
             {
                 // エリア遷移ではないフェードアウトで
                 fade_type = 8;
@@ -617,7 +617,7 @@ namespace Gardener
                     message_count++;						// メッセージ表示を延長
                     // The decide input fills in the whole message at once. The message has to be
                     // fully shown, on a later frame, before the same input moves it on.
-                    if (trigger[44] == 1 || hitkey[46] == 1)			// 決定キーが押されたら
+                    if (trigger[DX.KEY_INPUT_Z] == 1 || hitkey[DX.KEY_INPUT_C] == 1)			// 決定キーが押されたら
                     {
                         message_count = message_str.Length;	// メッセージ表示数が最大値になる
                     }
@@ -640,7 +640,7 @@ namespace Gardener
         // キー待機動作
         void message_wait()
         {
-            if (trigger[44] == 1 || hitkey[46] == 1)
+            if (trigger[DX.KEY_INPUT_Z] == 1 || hitkey[DX.KEY_INPUT_C] == 1)
             {
                 key_wait = false;					// キー入力待機を解除
                 event_read = true;					// 動作から抜け出して、イベント再開
@@ -752,7 +752,7 @@ namespace Gardener
         void Menu_control()
         {
             // とうふく
-            if (trigger[45] == 1)
+            if (trigger[DX.KEY_INPUT_X] == 1)
             {
                 // 元の画面へ
                 fade_type = 8;
@@ -762,7 +762,7 @@ namespace Gardener
             }
 
             // けってい
-            if (trigger[44] == 1)
+            if (trigger[DX.KEY_INPUT_Z] == 1)
             {
                 switch (menu_selector)
                 {

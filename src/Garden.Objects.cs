@@ -9,7 +9,7 @@ namespace Gardener {
             // On leaving the water the swim mode ends, and holding a jump key gives a boost of
             // -6.75.
             if (!obj.in_water[num]) {
-                if (hitkey[44] == 1 || hitkey[46] == 1) {
+                if (hitkey[DX.KEY_INPUT_Z] == 1 || hitkey[DX.KEY_INPUT_C] == 1) {
                     obj.vy[num] += -6.75;
                     obj.jump_num[num] = 1;
                     obj.jumpcnt[num] = 1;
@@ -56,33 +56,33 @@ namespace Gardener {
                         obj.move_count[num] = 0;
                     }
                 } else {
-                    if (hitkey[200] == 1 || hitkey[208] == 1) {
+                    if (hitkey[DX.KEY_INPUT_UP] == 1 || hitkey[DX.KEY_INPUT_DOWN] == 1) {
                         if (obj.stat[num] != 17) {
                             obj.stat[num] = 17;
                             obj.move_count[num] = 0;
                         }
 
-                        if (hitkey[200] == 1) {
+                        if (hitkey[DX.KEY_INPUT_UP] == 1) {
                             if (obj.vy[num] >= -6) obj.vy[num] -= 0.5;
                         }
 
-                        if (hitkey[208] == 1) {
+                        if (hitkey[DX.KEY_INPUT_DOWN] == 1) {
                             if (obj.vy[num] <= 6) obj.vy[num] += 0.5;
                         }
                     }
 
-                    if (hitkey[205] == 1 || hitkey[203] == 1) {
+                    if (hitkey[DX.KEY_INPUT_RIGHT] == 1 || hitkey[DX.KEY_INPUT_LEFT] == 1) {
                         if (obj.stat[num] != 17) {
                             obj.stat[num] = 17;
                             obj.move_count[num] = 0;
                         }
                     }
 
-                    if (hitkey[45] == 1) {
+                    if (hitkey[DX.KEY_INPUT_X] == 1) {
                         obj.stat[num] = 29;
                         obj.move_count[num] = 0;
-                    } else if (hitkey[203] == 0 && hitkey[205] == 0 &&
-                        hitkey[200] == 0 && hitkey[208] == 0) {
+                    } else if (hitkey[DX.KEY_INPUT_LEFT] == 0 && hitkey[DX.KEY_INPUT_RIGHT] == 0 &&
+                        hitkey[DX.KEY_INPUT_UP] == 0 && hitkey[DX.KEY_INPUT_DOWN] == 0) {
                         // With no arrow key held, the character goes back to idle.
                         obj.stat[num] = 0;
                         obj.move_count[num] = 0;
@@ -191,7 +191,7 @@ namespace Gardener {
                         obj.move_count[num] = 0;
                     }
                 } else {
-                    if (hitkey[44] == 1 && trigger[44] == 1) {
+                    if (hitkey[DX.KEY_INPUT_Z] == 1 && trigger[DX.KEY_INPUT_Z] == 1) {
                         obj.vy[num] -= 2;
                         obj.stat[num] = 3;
                         obj.move_count[num] = 0;
@@ -199,7 +199,7 @@ namespace Gardener {
                         Action_se_player("jump.wav");
                     }
 
-                    if (hitkey[45] == 1) {
+                    if (hitkey[DX.KEY_INPUT_X] == 1) {
                         obj.stat[num] = 29;
                         obj.move_count[num] = 0;
                     }
@@ -329,14 +329,14 @@ namespace Gardener {
             }
 
             /*押しこみ観覧*/
-            if (hitkey[205] == 1) {
+            if (hitkey[DX.KEY_INPUT_RIGHT] == 1) {
                 obj.vx[num] += 0.05;
-            } else if (hitkey[203] == 1) {
+            } else if (hitkey[DX.KEY_INPUT_LEFT] == 1) {
                 obj.vx[num] += -0.05;
             }
 
             //ジャンプ処理
-            if (hitkey[44] == 1 && obj.jumpcnt[num] == 0 && trigger[44] == 1 &&
+            if (hitkey[DX.KEY_INPUT_Z] == 1 && obj.jumpcnt[num] == 0 && trigger[DX.KEY_INPUT_Z] == 1 &&
                     obj.land[num] && !obj.landing[num]) {
                 obj.vy[num] = Jump;
                 obj.stat[num] = 5;

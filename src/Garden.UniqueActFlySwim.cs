@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using DxLibDLL;	//DKシャープのライブラリのインポート(ヘッダファイルインクルードのようなもの)
 
 namespace Gardener
 {
@@ -15,14 +16,14 @@ namespace Gardener
             if (obj.stat[num] == 26)//ユニークパイプ
             {
                 //キーが入力されているか(もしくはカウント)で処理が異なる
-                if (hitkey[45] == 1)
+                if (hitkey[DX.KEY_INPUT_X] == 1)
                 {
 
                     if (obj.move_count[num] == 1)
                     {
                         //エフェクトを登録する
                         Action_se_player("charge_bullet.wav");
-                        // Press 45 held at step 1: the charge ball is attached to the character as
+                        // X held at step 1: the charge ball is attached to the character as
                         // its child effect, so every later branch disposes it through child_ef
                         // before replacing or ending the shot.
                         obj.child_ef[num] = Action_effect_appear(num, "Energy_ball.png", 0, obj.x[num], obj.y[num] + 2, 0, 0, obj.direct[num]);
@@ -190,10 +191,10 @@ namespace Gardener
                 //生成
                 if (obj.move_count[num] == 1)
                 {
-                    // While 45 stays held, move_count is reset to 0 each frame, so the shot is not
+                    // While X stays held, move_count is reset to 0 each frame, so the shot is not
                     // spawned and the character keeps slowing by a factor of 1.5 per frame until
                     // the key is released.
-                    if (hitkey[45] == 1)
+                    if (hitkey[DX.KEY_INPUT_X] == 1)
                     {
                         obj.move_count[num] = 0;
                         obj.vx[num] = obj.vx[num] / 1.5;
@@ -221,10 +222,10 @@ namespace Gardener
                     ef.blend_pal[ef_num_1] = 255;
                     ef.pal_decrece[ef_num_1] = true;
                     ef.animanual[ef_num_1] = true;
-                    if (hitkey[200] == 1) ef.vy[obj.child_ef[num]] -= 2;
-                    if (hitkey[208] == 1) ef.vy[obj.child_ef[num]] += 2;
-                    if (hitkey[203] == 1) ef.vx[obj.child_ef[num]] -= 2;
-                    if (hitkey[205] == 1) ef.vx[obj.child_ef[num]] += 2;
+                    if (hitkey[DX.KEY_INPUT_UP] == 1) ef.vy[obj.child_ef[num]] -= 2;
+                    if (hitkey[DX.KEY_INPUT_DOWN] == 1) ef.vy[obj.child_ef[num]] += 2;
+                    if (hitkey[DX.KEY_INPUT_LEFT] == 1) ef.vx[obj.child_ef[num]] -= 2;
+                    if (hitkey[DX.KEY_INPUT_RIGHT] == 1) ef.vx[obj.child_ef[num]] += 2;
                 }
 
                 if (obj.move_count[num] == 1)    //キャラクターの反動
@@ -435,7 +436,7 @@ namespace Gardener
                 if (obj.move_count[num] == 10) obj.vx[num] = 0;
 
                 //回避可能な行動(判定優先度?)
-                if (hitkey[45] == 1 && trigger[45] == 1 && hitkey[44] == 0 && obj.land[num])
+                if (hitkey[DX.KEY_INPUT_X] == 1 && trigger[DX.KEY_INPUT_X] == 1 && hitkey[DX.KEY_INPUT_Z] == 0 && obj.land[num])
                 {
                     obj.stat[num] = 27;
                     obj.move_count[num] = 0;
@@ -497,7 +498,7 @@ namespace Gardener
 
                 //コマンド入力
                 
-                if (hitkey[45] == 1 && trigger[45] == 1 && hitkey[44] == 0 && hitkey[200] == 1 && obj.land[num])
+                if (hitkey[DX.KEY_INPUT_X] == 1 && trigger[DX.KEY_INPUT_X] == 1 && hitkey[DX.KEY_INPUT_Z] == 0 && hitkey[DX.KEY_INPUT_UP] == 1 && obj.land[num])
                 {
                     obj.stat[num] = 28;
                     obj.move_count[num] = 0;
@@ -579,7 +580,7 @@ namespace Gardener
                 }
                 
                 //コマンド入力
-                if (hitkey[45] == 1 && trigger[45] == 1 && hitkey[44] == 0 && hitkey[200] == 1 && obj.land[num] && obj.move_count[num] >= 15)
+                if (hitkey[DX.KEY_INPUT_X] == 1 && trigger[DX.KEY_INPUT_X] == 1 && hitkey[DX.KEY_INPUT_Z] == 0 && hitkey[DX.KEY_INPUT_UP] == 1 && obj.land[num] && obj.move_count[num] >= 15)
                 {
                     obj.stat[num] = 28;
                     obj.move_count[num] = 0;
@@ -682,7 +683,7 @@ namespace Gardener
                 }
 
                 //スライディング動作
-                if (hitkey[205] == 0 && hitkey[203] == 0)
+                if (hitkey[DX.KEY_INPUT_RIGHT] == 0 && hitkey[DX.KEY_INPUT_LEFT] == 0)
                 {
                     // With no arrow key held the speed falls by 0.2 per frame; below 3 the slide
                     // ends to walking.
@@ -706,8 +707,8 @@ namespace Gardener
                 // On the ground each frame takes off one eighth of the speed.
                 if (obj.land[num]) obj.vx[num] -= obj.vx[num] * ((1.0) / 8);
 
-                // Releasing 44 launches a dash at speed 12 in stat 2 and mode 2.
-                if (hitkey[44] == 0)
+                // Releasing Z launches a dash at speed 12 in stat 2 and mode 2.
+                if (hitkey[DX.KEY_INPUT_Z] == 0)
                 {
                     obj.stat[num] = 2;
                     obj.vx[num] = 12 * obj.direct[num];
@@ -715,7 +716,7 @@ namespace Gardener
                     obj.svx[num] = 0;
                     obj.slidecnt[num] = 0;
                     obj.s_hit_id[num] = 0;
-                    if (hitkey[44] == 0) Action_se_player("beat.wav");
+                    if (hitkey[DX.KEY_INPUT_Z] == 0) Action_se_player("beat.wav");
                     return -1;
                 }
                 else
@@ -851,12 +852,12 @@ namespace Gardener
                     if (obj.vy[num] <= 8 && obj.gravity[num]) obj.vy[num] += (0.5d);
                 }
                 // Air steering adds 0.5 per frame up to a limit of 3 each way.
-                if (hitkey[205] == 1)
+                if (hitkey[DX.KEY_INPUT_RIGHT] == 1)
                 {
                     obj.vx[num] += 0.5d;
                     obj.vx[num] = Math.Min(3, obj.vx[num]);
                 }
-                else if (hitkey[203] == 1)
+                else if (hitkey[DX.KEY_INPUT_LEFT] == 1)
                 {
                     obj.vx[num] += -0.5d;
                     obj.vx[num] = Math.Max(-3, obj.vx[num]);
@@ -919,11 +920,11 @@ namespace Gardener
                 // Fly2 descends at a steady 1 per frame.
                 obj.vy[num] = 1;
 
-                if (hitkey[205] == 1 && obj.direct[num] == -1)
+                if (hitkey[DX.KEY_INPUT_RIGHT] == 1 && obj.direct[num] == -1)
                 {
                     obj.vx[num] += 0.5d;
                 }
-                else if (hitkey[203] == 1 && obj.direct[num] == 1)
+                else if (hitkey[DX.KEY_INPUT_LEFT] == 1 && obj.direct[num] == 1)
                 {
                     obj.vx[num] += -0.5d;
                 }
@@ -942,7 +943,7 @@ namespace Gardener
                 }
 
                 //遷移
-                if (hitkey[44] == 1 && trigger[44] == 1)
+                if (hitkey[DX.KEY_INPUT_Z] == 1 && trigger[DX.KEY_INPUT_Z] == 1)
                 {
                     obj.stat[num] = 5;
                     obj.mode[num] = 0;
@@ -1050,7 +1051,7 @@ namespace Gardener
                 else
                 {
                     //キー入力ごとに向きを変更
-                    if (hitkey[205] == 1)
+                    if (hitkey[DX.KEY_INPUT_RIGHT] == 1)
                     {
                         obj.vx[num] += 0.5d;
                         obj.vx[num] = Math.Min(3, obj.vx[num]);
@@ -1058,7 +1059,7 @@ namespace Gardener
 
                         obj.direct[num] = 1;
                     }
-                    else if (hitkey[203] == 1)
+                    else if (hitkey[DX.KEY_INPUT_LEFT] == 1)
                     {
                         obj.vx[num] += -0.5d;
                         obj.vx[num] = Math.Max(-3, obj.vx[num]);
@@ -1067,7 +1068,7 @@ namespace Gardener
                     }
 
                     //エナジーボール飛ばし変更専用のキーのチェック
-                    if (hitkey[44] == 1 && trigger[44] == 1)
+                    if (hitkey[DX.KEY_INPUT_Z] == 1 && trigger[DX.KEY_INPUT_Z] == 1)
                     {
                         obj.vy[num] -= 2;
                         obj.stat[num] = 3;
@@ -1100,8 +1101,8 @@ namespace Gardener
                         }
                     }
 
-                    // Pressing 45 with at least one charge starts the shot burst.
-                    if (trigger[45] == 1 && obj.jumpcnt[num] >= 1)
+                    // Pressing X with at least one charge starts the shot burst.
+                    if (trigger[DX.KEY_INPUT_X] == 1 && obj.jumpcnt[num] >= 1)
                     {
                         obj.stat[num] = 26;
                         obj.move_count[num] = 0;
@@ -1135,7 +1136,7 @@ namespace Gardener
             if (take_result == -1) return;
 
             //移動開始
-            if (hitkey[203] == 1 || hitkey[205] == 1)
+            if (hitkey[DX.KEY_INPUT_LEFT] == 1 || hitkey[DX.KEY_INPUT_RIGHT] == 1)
             {
                 // From a standstill id 1 enters its swim stat 17, which allows speeds up to 6
                 // instead of 3.
@@ -1151,7 +1152,7 @@ namespace Gardener
             }
 
             //キー入力ごとに向きを変更
-            if (hitkey[205] == 1)
+            if (hitkey[DX.KEY_INPUT_RIGHT] == 1)
             {
                 obj.direct[num] = 1;
                 obj.vx[num] += 0.5d;
@@ -1164,7 +1165,7 @@ namespace Gardener
                     obj.vx[num] = Math.Min(3, obj.vx[num]);
                 }
             }
-            else if (hitkey[203] == 1)
+            else if (hitkey[DX.KEY_INPUT_LEFT] == 1)
             {
                 obj.direct[num] = -1;
                 obj.vx[num] += -0.5d;

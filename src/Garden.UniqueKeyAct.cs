@@ -1,23 +1,24 @@
 using System;
 using System.Security.Cryptography;
 using System.Linq;
+using DxLibDLL;
 
 namespace Gardener
 {
 	partial class Garden
 	{
 		/// <summary>
-		/// Per-frame input handler for one character: jump, held-item slide and the key-45 family
+		/// Per-frame input handler for one character: jump, held-item slide and the X-key family
 		/// of moves (stat 28 float-up, stat 29 dive, stat 26 otherwise). Runs every frame while
 		/// keys are held, so each branch is gated on trigger for the press frame.
 		/// </summary>
 		private void Action_mw_uniquekey_4(int num,double spd)
 		{
-			if (hitkey[44] == 1)//ジャンプ
+			if (hitkey[DX.KEY_INPUT_Z] == 1)//ジャンプ
 			{
 				// Jump pressed while in stat 10 launches a fixed diagonal leap instead of a normal
 				// jump. The leap locks control for 12 frames.
-				if (trigger[44] == 1 && obj.stat[num] == 10)
+				if (trigger[DX.KEY_INPUT_Z] == 1 && obj.stat[num] == 10)
 				{
 					obj.vy[num] = -16.2;
 					obj.vx[num] = 8.0 * obj.direct[num];
@@ -32,14 +33,14 @@ namespace Gardener
 					// the key does not extend this leap through the rise branch below.
 					obj.jumpcnt[num] = 31;
 				}
-				else if (hitkey[208] == 1 && trigger[44] == 1 &&
+				else if (hitkey[DX.KEY_INPUT_DOWN] == 1 && trigger[DX.KEY_INPUT_Z] == 1 &&
 					obj.land[num] == true && !(obj.take_id[num] > -1))
 				{
 					//持っている場合のスライド
 					Action_player_change(4, num);
 					obj.slidecnt[num] = 1;
 					obj.stat[num] = 7;
-				}else if( (obj.jumpcnt[num] == 0||obj.jumpcnt[num]==31) && trigger[44]==1 && obj.jump_num[num]<1+1){
+				}else if( (obj.jumpcnt[num] == 0||obj.jumpcnt[num]==31) && trigger[DX.KEY_INPUT_Z]==1 && obj.jump_num[num]<1+1){
 					obj.jump_num[num]++;
 					obj.vy[num] = Jump;
 					obj.stat[num] = 5;
@@ -91,20 +92,20 @@ namespace Gardener
 				}
 			}
 			//	フローター
-			if (hitkey[45]==1 && trigger[45]==1 && hitkey[44]==0 && hitkey[200]==1 && obj.jump_num[num] <=2){
+			if (hitkey[DX.KEY_INPUT_X]==1 && trigger[DX.KEY_INPUT_X]==1 && hitkey[DX.KEY_INPUT_Z]==0 && hitkey[DX.KEY_INPUT_UP]==1 && obj.jump_num[num] <=2){
 				obj.stat[num] = 28;
 				
 				obj.move_count[num] = 0;
 				obj.gravity[num] = false;
 
 				obj.jump_num[num] = 3;
-			}else if ( hitkey[45]==1 && trigger[45]==1 && hitkey[44]==0 && hitkey[208]==1 && obj.land[num]==false){
+			}else if ( hitkey[DX.KEY_INPUT_X]==1 && trigger[DX.KEY_INPUT_X]==1 && hitkey[DX.KEY_INPUT_Z]==0 && hitkey[DX.KEY_INPUT_DOWN]==1 && obj.land[num]==false){
 				obj.stat[num] = 29;
 				
 				obj.move_count[num] = 0;
 				obj.gravity[num] = false;
 			
-			}else if( hitkey[45]==1 && trigger[45]==1 ){
+			}else if( hitkey[DX.KEY_INPUT_X]==1 && trigger[DX.KEY_INPUT_X]==1 ){
 					// On the ground this enters stat 26. In the air only move_count resets and the
 					// state is kept.
 					if(obj.land[num]==true){obj.stat[num] = 26;}
@@ -119,15 +120,15 @@ namespace Gardener
 		/// </summary>
 		private void Action_mw_uniquekey_5(int num,double spd)
 		{
-			if (hitkey[44] == 1)//ジャンプ
+			if (hitkey[DX.KEY_INPUT_Z] == 1)//ジャンプ
 			{
-				if (hitkey[208] == 1 && trigger[44] == 1)
+				if (hitkey[DX.KEY_INPUT_DOWN] == 1 && trigger[DX.KEY_INPUT_Z] == 1)
 				{
 					//足の向きに移動
 					obj.slidecnt[num] = 1;
 					obj.stat[num] = 7;
 				}
-				else if (obj.jumpcnt[num] == 0 && trigger[44] == 1 && obj.land[num] == true && obj.landing[num] == false)
+				else if (obj.jumpcnt[num] == 0 && trigger[DX.KEY_INPUT_Z] == 1 && obj.land[num] == true && obj.landing[num] == false)
 				{
 					obj.jump_num[num]++;
 					obj.vy[num] = Jump;
@@ -170,7 +171,7 @@ namespace Gardener
 				}
 			}
 
-			if (hitkey[45] == 1 && trigger[45] == 1)
+			if (hitkey[DX.KEY_INPUT_X] == 1 && trigger[DX.KEY_INPUT_X] == 1)
 			{
 				//浮遊
 				Action_player_change(3,num);
@@ -186,7 +187,7 @@ namespace Gardener
 			}
 
 			// The attack key switches back to form 3 and flags flict.
-			if (hitkey[46] == 1)//攻撃
+			if (hitkey[DX.KEY_INPUT_C] == 1)//攻撃
 			{
 				Action_player_change(3, num); 
 				obj.flict[num] = true;
@@ -325,7 +326,7 @@ namespace Gardener
 				}
                 //該当が登場したら、該当の方向へ侵攻
 
-				if(hitkey[45]==0){
+				if(hitkey[DX.KEY_INPUT_X]==0){
 					obj.stat[num]=6;
 					if(obj.land[num]==true){obj.stat[num]=0;}
 					
