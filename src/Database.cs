@@ -37,13 +37,13 @@ namespace Gardener{
 
             // Only 256 lines fit; a longer file overflows st and throws.
             string[] st = new string[database_max];
-            string[] sp = new string[256];
+            string[] sp = new string[database_max];
 
             const int MAXLENGTH = 65535;
             StringBuilder strLine = new StringBuilder(MAXLENGTH);
             string File_load = File_csv;
 
-            string[,] database = new string[256, 256];
+            string[,] database = new string[database_max, database_max];
 
             handle = DX.FileRead_open(File_load);
             sizeof_file = DX.FileRead_size(File_load);

@@ -36,7 +36,7 @@ namespace Gardener
             string[,] database = Load_database("data/database/enemy.csv");
             // All 255 data rows are converted. Convert turns a null cell into 0, false or null, so
             // short files fill the unused slots with defaults.
-            for (int i = 1; i < 256; i++)
+            for (int i = 1; i < database_max; i++)
             {
                 grafic_name[i - 1] = database[i, 0];
                 hp[i - 1] = Convert.ToInt32(database[i, 1]);

@@ -529,7 +529,7 @@ namespace Gardener
                 chip = 0;
             }
             // Only element 1 bodies unlock chips 17 and 19.
-            if ((chip == 17 || chip == 19) && (obj.element[num] == 1))
+            if ((chip == 17 || chip == 19) && (obj.element[num] == (int)Elements_name.Player))
             {
                 Action_unlock_replace(chip, tip_x, tip_y);
             }
@@ -1250,7 +1250,7 @@ namespace Gardener
                 if (obj.exist[j] == false)
                     continue;
 
-                if (obj.element[j] != 4)
+                if (obj.element[j] != (int)Elements_name.Gimic)
                     continue;
 
                 if (obj.function[j] == true)

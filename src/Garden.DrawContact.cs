@@ -474,7 +474,7 @@ namespace Gardener
             int player_num = obj.id[current_player];
 
             // Emote 1 is shown while the player is in state 8 or a map restart is pending.
-            if (obj.stat[current_player] == 8) graf_num = 1;
+            if (obj.stat[current_player] == (int)Object_Stat.damage) graf_num = 1;
             if (map_restart == true) graf_num = 1;
 
             DX.DrawRotaGraph(x + 64, top_y + 8, 1, 0, pl_data.emote_handle[obj.id[current_player], graf_num], 1);
@@ -566,7 +566,7 @@ namespace Gardener
 
             int reverse = 0;
 
-            for (int cnt = 0; cnt < 256; cnt++)
+            for (int cnt = 0; cnt < object_max; cnt++)
             {
                 if (pict.exist[cnt] == false)
                 {
@@ -954,7 +954,7 @@ namespace Gardener
             // Advances a character by one frame: the body frame from the key frames of its g_id
             // and state, the speech-bubble frame and the face blink.
             if (obj.exist[num] == false) return;
-            if(obj.no_grafic[num] == true && obj.element[num] == 5) return;
+            if(obj.no_grafic[num] == true && obj.element[num] == (int)Elements_name.Event) return;
 
             int g_id = obj.g_id[num];
             int stat = obj.stat[num];
@@ -1005,7 +1005,7 @@ namespace Gardener
                 if (obj.move_count[num] == pl_data.key_flame[g_id, stat, i])
                 {
                     // Objects of element 4 or 6 never have their frame changed here.
-                    if (obj.element[num] != 4 && !(obj.element[num] == 6))
+                    if (obj.element[num] != (int)Elements_name.Gimic && !(obj.element[num] == (int)Elements_name.Material))
                     {
                         obj.handle[num] = pl_data.graf_id[g_id, stat, i];
                         // A face id of -1 hides the face for that body frame.
@@ -1123,14 +1123,14 @@ namespace Gardener
 
             if (obj.exist[i] == false) return;
             if (obj.collide[i] == false) return;
-            if (obj.element[i] == 5) return;
+            if (obj.element[i] == (int)Elements_name.Event) return;
             if (obj.invinsible[i] == true) return;
 
             // i is marked done, so later calls skip it and each pair is judged once, provided
             // hit_check is cleared between passes.
             obj.hit_check[i] = true;
 
-            for (int q = 0; q < 256; q++)
+            for (int q = 0; q < object_max; q++)
             {
                 if (obj.exist[q] == false)
                 {
@@ -1140,8 +1140,8 @@ namespace Gardener
                 if (obj.hit_check[q] == true) continue;
                 if (obj.collide[q] == false) continue;
 
-                if (obj.element[q] == 5) continue;
-                if (obj.element[i] == 4 || obj.element[q] == 4 || obj.element[i] == 6 || obj.element[q] == 6 || obj.element[i] == obj.element[q]) continue;
+                if (obj.element[q] == (int)Elements_name.Event) continue;
+                if (obj.element[i] == (int)Elements_name.Gimic || obj.element[q] == (int)Elements_name.Gimic || obj.element[i] == (int)Elements_name.Material || obj.element[q] == (int)Elements_name.Material || obj.element[i] == obj.element[q]) continue;
 
 
                 // Overlap is tested on next-frame positions: position plus velocity.
@@ -1168,7 +1168,7 @@ namespace Gardener
                 if (dx <= side_x && dy <= side_y)
                 {
                     // Objects in state 8 or 9 neither take damage nor get pushed.
-                    if (obj.stat[i] == 8 || obj.stat[q] == 8 || obj.stat[i] == 9 || obj.stat[q] == 9) continue;
+                    if (obj.stat[i] == (int)Object_Stat.damage || obj.stat[q] == (int)Object_Stat.damage || obj.stat[i] == (int)Object_Stat.dead || obj.stat[q] == (int)Object_Stat.dead) continue;
 
                     // Each object turns to face the other. A vx of 10 against the facing pushes it
                     // away, so i on the right gets +10 and q gets -10.
@@ -1195,7 +1195,7 @@ namespace Gardener
                         obj.vx[q] = 10 * obj.direct[q] * -1;
                     }
 
-                    if ((obj.element[i] == 1 && obj.element[q] == 6) || (obj.element[i] == 6 && obj.element[q] == 1))
+                    if ((obj.element[i] == (int)Elements_name.Player && obj.element[q] == (int)Elements_name.Material) || (obj.element[i] == (int)Elements_name.Material && obj.element[q] == (int)Elements_name.Player))
                     {
                         mat.material_num[obj.id[q]]++;
                         Action_object_dispose(q);
@@ -1221,16 +1221,16 @@ namespace Gardener
 
             if (obj.exist[i] == false) return;
             if (obj.collide[i] == false) return;
-            if (!(obj.element[i] == 1)) return;
+            if (!(obj.element[i] == (int)Elements_name.Player)) return;
             if (obj.invinsible[i] == true) return;
 
-            for (int q = 0; q < 256; q++)
+            for (int q = 0; q < object_max; q++)
             {
                 if (obj.exist[q] == false) continue;
 
                 if (obj.collide[q] == false) continue;
 
-                if (!(obj.element[q] == 6)) continue;
+                if (!(obj.element[q] == (int)Elements_name.Material)) continue;
 
 
                 double aox = (obj.x[i] + obj.vx[i]);
@@ -1290,13 +1290,13 @@ namespace Gardener
 
 
             if (obj.exist[i] == false) return;
-            if (obj.element[i] == 5) return;
+            if (obj.element[i] == (int)Elements_name.Event) return;
 
             //--当たり判定--//
 
             obj.hit_check[i] = true;
 
-            for (int q = 0; q < 256; q++)
+            for (int q = 0; q < object_max; q++)
             {
                 // The ride is kept up before the exist check on q, so a platform that has gone
                 // still reaches Action_object_ride, which detaches i.
@@ -1308,8 +1308,8 @@ namespace Gardener
                 if (obj.exist[q] == false) continue;
 
                 if (obj.hit_check[q] == true) continue;
-                if (obj.element[q] == 5) continue;
-                if (!(obj.element[i] == 4 || obj.element[q] == 4 || obj.element[i] == obj.element[q])) continue;
+                if (obj.element[q] == (int)Elements_name.Event) continue;
+                if (!(obj.element[i] == (int)Elements_name.Gimic || obj.element[q] == (int)Elements_name.Gimic || obj.element[i] == obj.element[q])) continue;
 
 
 
@@ -1355,7 +1355,7 @@ namespace Gardener
                         // i lands on q when it is above q by more than half its own height and
                         // falling, q is not element 1, and gm_data.ride for q's id is true. The
                         // second branch is the same with the roles swapped.
-                        if (aoy < toy && obj.col_y[i] / 2 < dy && obj.vy[i] > 0 && !(obj.element[q] == 1))
+                        if (aoy < toy && obj.col_y[i] / 2 < dy && obj.vy[i] > 0 && !(obj.element[q] == (int)Elements_name.Player))
                         {
                             if (gm_data.ride[obj.id[q]] == false)
                             {
@@ -1366,7 +1366,7 @@ namespace Gardener
                             Action_object_riding(i, q, side_x, side_y, aoy, toy, direct_x, dx, dy);
 
                         }
-                        else if (toy < aoy && obj.col_y[q] / 2 < dy && obj.vy[q] > 0 && !(obj.element[i] == 1))
+                        else if (toy < aoy && obj.col_y[q] / 2 < dy && obj.vy[q] > 0 && !(obj.element[i] == (int)Elements_name.Player))
                         {
                             if (gm_data.ride[obj.id[i]] == false)
                             {

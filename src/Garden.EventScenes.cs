@@ -671,7 +671,7 @@ namespace Gardener
             // フェードアウト完了
             if( fade_type == 6 && fade_end)
             {
-                scene = 1;                      // シーン切替
+                scene = Scene_action;                      // シーン切替
                 fade_type = 7;                  // フェードイン実行
             }
 
@@ -774,9 +774,9 @@ namespace Gardener
 
                     case 1:
                         // やめる
-                        scene = 3;						// タイトルへ
-                        // In arcade play, quitting goes to scene 0 instead of the title.
-                        if (arcade_play) scene = 0;
+                        scene = Scene_stage;						// タイトルへ
+                        // In arcade play, quitting goes to the title instead.
+                        if (arcade_play) scene = Scene_title;
                         initialize = false;		// 初期化状態をリファレンス
                         break;
                 }
@@ -808,7 +808,7 @@ namespace Gardener
                 fade_end = false;
                 ending_ini = false;
                 stage_nest = 0;
-                scene = 0;
+                scene = Scene_title;
             }
             else
             {
@@ -986,7 +986,7 @@ namespace Gardener
             // インスタンスはすべて捨てて再リストを作る
             Action_object_dispose(0);
             Action_player_set(player_id, 320.0, 240.0);
-            next_scene = 1;	// ゲーム画面へ
+            next_scene = Scene_action;	// ゲーム画面へ
             cam_y = 0;
             cam_x = 0;
             obj.x[current_player] = 320.0;
@@ -1027,11 +1027,11 @@ namespace Gardener
 
             if (area_ura)
             {
-                Action_sound_player(5, true);
+                Action_sound_player((int)AreaMusic.Map_ura, true);
             }
             else
             {
-                Action_sound_player(3, true);
+                Action_sound_player((int)AreaMusic.Map, true);
             }
 
 

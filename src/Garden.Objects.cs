@@ -39,7 +39,7 @@ namespace Gardener {
                         ef.blender[efa] = 1;
                         ef.blend_pal[efa] = 255;
 
-                        int hitnum = Action_hit_appear(obj.element[num], efa, 3,
+                        int hitnum = Action_hit_appear(obj.element[num], efa, (int)Elements_name.Effect,
                                                        0, 0, 96, 96, 16);
                         hit.el_vx[hitnum] = 10 * obj.direct[num];
                         hit.el_vy[hitnum] = 5;
@@ -134,7 +134,7 @@ namespace Gardener {
                         ef.blend_pal[efa] = 255;
                         ef.animanual[efa] = true;
 
-                        int hitnum = Action_hit_appear(obj.element[num], efa, 3,
+                        int hitnum = Action_hit_appear(obj.element[num], efa, (int)Elements_name.Effect,
                                                        0, 0,
                                                        32, 32, 24);
                         hit.el_vx[hitnum] = 10 * obj.direct[num];
@@ -145,7 +145,7 @@ namespace Gardener {
 
                         obj.vy[num] += -0;
                         obj.vy[num] = Math.Min(Max_speed, obj.vy[num]);
-                        obj.vy[num] = Math.Max(-16, obj.vy[num]);
+                        obj.vy[num] = Math.Max(-Max_speed, obj.vy[num]);
 
                         Action_se_player("shot.wav");
                     }
@@ -165,7 +165,7 @@ namespace Gardener {
                         ef.blend_pal[efa] = 255;
                         ef.animanual[efa] = true;
 
-                        int hitnum = Action_hit_appear(obj.element[num], efa, 3,
+                        int hitnum = Action_hit_appear(obj.element[num], efa, (int)Elements_name.Effect,
                                                        0, 0,
                                                        32, 32, 16);
                         hit.el_vx[hitnum] = 10 * obj.direct[num];
@@ -357,7 +357,7 @@ namespace Gardener {
             }
 
             //制限
-            obj.vx[num] = Math.Max(-16, obj.vx[num]);
+            obj.vx[num] = Math.Max(-Max_speed, obj.vx[num]);
             obj.vx[num] = Math.Min(Max_speed, obj.vx[num]);
         }
 
@@ -402,7 +402,7 @@ namespace Gardener {
 
             // The 128-pixel margin on each side keeps objects just off screen alive.
             if (obj.x[num] < x1 || obj.x[num] > x11) {
-                if (obj.element[num] == 4) {
+                if (obj.element[num] == (int)Elements_name.Gimic) {
                     // A gimmick with a non-zero respone entry is never removed for being off
                     // screen.
                     if (gm_data.respone[obj.id[num]] != 0) return;
@@ -416,13 +416,13 @@ namespace Gardener {
         void Action_deth(int num) {
             // Clears the carrier's take_id so the carrier does not keep pointing at a slot that is
             // about to be freed.
-            if (obj.element[num] == 4 && obj.carried[num] >= 0) {
+            if (obj.element[num] == (int)Elements_name.Gimic && obj.carried[num] >= 0) {
                 obj.take_id[obj.carried[num]] = -1;
             }
 
             // Only enemies (2) and gimmicks (4) are freed here, so the player and terrain survive
             // falling or leaving the screen.
-            if (obj.element[num] == 2 || obj.element[num] == 4) {
+            if (obj.element[num] == (int)Elements_name.Enemy || obj.element[num] == (int)Elements_name.Gimic) {
                 Action_object_dispose(num);
             }
         }
@@ -838,7 +838,7 @@ namespace Gardener {
                     hit.parent_elem[i] = follow_elem;
                     hit.parent[i] = id;
 
-                    if (elem == 3) {
+                    if (elem == (int)Elements_name.Effect) {
                         hit.x[i] = ef.x[id];
                         hit.y[i] = ef.y[id];
                     } else {
@@ -919,13 +919,13 @@ namespace Gardener {
 
             for (int i = 0; i < object_max; i++) {
                 if (!obj.exist[i]) continue;
-                if (obj.stat[i] == 9) continue;
-                if (obj.element[i] == 5) continue;
+                if (obj.stat[i] == (int)Object_Stat.dead) continue;
+                if (obj.element[i] == (int)Elements_name.Event) continue;
 
                 if (obj.x[i] <= dead_line_x) {
                     // In arcade play a player with at least 2 hp loses one hp and restarts the
                     // map. Anything else touching the line takes 4 damage.
-                    if (arcade_play && obj.element[i] == 1 && obj.hp[i] >= 2) {
+                    if (arcade_play && obj.element[i] == (int)Elements_name.Player && obj.hp[i] >= 2) {
                         Action_damage_deal(i, 1);
 
                         map_restart = true;
@@ -946,7 +946,7 @@ namespace Gardener {
             //動きの指示しまむー
             switch (hit.move_type[num]) {
                 default:
-                    if (hit.parent_elem[num] == 3) {
+                    if (hit.parent_elem[num] == (int)Elements_name.Effect) {
                         hit.x[num] = ef.x[id] + (hit.follow_x[num] * ef.direct[id]);
                         hit.y[num] = ef.y[id] + hit.follow_y[num];
                     } else {
@@ -955,7 +955,7 @@ namespace Gardener {
                     }
                     break;
                 case "rotate":
-                    if (hit.parent_elem[num] == 3) {
+                    if (hit.parent_elem[num] == (int)Elements_name.Effect) {
                         /* 無し */
                     } else {
                         double r = ((double)hit.move_count[num] / (double)hit.end[num] * hit.move_angle[num]) + hit.move_sang[num];
@@ -980,16 +980,16 @@ namespace Gardener {
                 // Invincible objects are skipped, except gimmicks (element 4). Those can still be
                 // struck to fire their function, and the knockback and damage below are left out
                 // for them.
-                if (obj.invinsible[i] && obj.element[i] != 4) continue;
+                if (obj.invinsible[i] && obj.element[i] != (int)Elements_name.Gimic) continue;
 
                 // hit_object marks each object this hitbox has already struck. A long-lived hitbox
                 // then deals damage once per object and not once per frame.
                 if (obj.exist[i] && //存在してる
                     this.hit.element[num] != this.obj.element[i] && //敵か味方じゃない
                     !hit.hit_object[i, num] && //ヒットしていない(ため打ち!)
-                    obj.element[i] != 5) {   //地形じゃない
+                    obj.element[i] != (int)Elements_name.Event) {   //地形じゃない
 
-                    if (obj.element[i] == 4) {
+                    if (obj.element[i] == (int)Elements_name.Gimic) {
                         if (obj.function[i]) continue;
 
                         // A gimmick never triggers itself through a hitbox it owns.
@@ -1015,7 +1015,7 @@ namespace Gardener {
 
                             // Player objects (element 1) always take exactly 1 damage, whatever
                             // power the hitbox has.
-                            if (obj.element[i] == 1) {
+                            if (obj.element[i] == (int)Elements_name.Player) {
                                 Action_damage_deal(i, 1);
                             } else {
                                 Action_damage_deal(i, hit.power[num]);
@@ -1023,11 +1023,11 @@ namespace Gardener {
                         }
 
                         /*ギミック系の処理*/
-                        if (obj.element[i] == 4) {
+                        if (obj.element[i] == (int)Elements_name.Gimic) {
                             var gm_id = obj.id[i];
                             switch (gm_id) {
-                                case 12:
-                                case 13:
+                                case (int)Gimic_name.switch_blue:
+                                case (int)Gimic_name.switch_red:
                                     Action_gimic_atkrun(i);
                                     break;
                             }
@@ -1051,11 +1051,11 @@ namespace Gardener {
             // Stat 8 is set first and then replaced by 9 at zero hp. Other code reads 9 as dead,
             // and the dead line and hit checks skip it.
             obj.hp[num] -= damage;
-            obj.stat[num] = 8;
-            if (obj.hp[num] <= 0) obj.stat[num] = 9;
+            obj.stat[num] = (int)Object_Stat.damage;
+            if (obj.hp[num] <= 0) obj.stat[num] = (int)Object_Stat.dead;
             obj.move_count[num] = 0;
 
-            if (obj.element[num] == 1) {
+            if (obj.element[num] == (int)Elements_name.Player) {
                 obj.dmgcnt[num] = 1;
 
                 // Invincibility after damage is given only to a player who survives the hit.
@@ -1068,7 +1068,7 @@ namespace Gardener {
         void Action_life_gain(Int16 num, Int16 life) {
             obj.hp[num] += life;
 
-            if (obj.element[num] == 1 && obj.hp[num] > Player_hp) obj.hp[num] = Player_hp;
+            if (obj.element[num] == (int)Elements_name.Player && obj.hp[num] > Player_hp) obj.hp[num] = Player_hp;
         }
 
         void Action_mapmove() {
@@ -1132,12 +1132,12 @@ namespace Gardener {
 
         void Action_end() {
             if (fade_end) {
-                scene = 3;
+                scene = Scene_stage;
 
-                if (arcade_play && deth_count >= 1) scene = 0;
+                if (arcade_play && deth_count >= 1) scene = Scene_title;
                 if (back_to_title) {
                     back_to_title = false;
-                    scene = 0;
+                    scene = Scene_title;
                 }
 
                 initialize = false;

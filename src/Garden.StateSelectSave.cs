@@ -73,8 +73,8 @@ namespace Gardener
         }
 
         //シーン
-        private short scene = 0;
-        private short next_scene = 0;
+        private short scene = Scene_title;
+        private short next_scene = Scene_title;
         private int Player_hp = 1;
         private bool start_up = false;
         private bool initialize = false;
@@ -147,7 +147,7 @@ namespace Gardener
         private int[] joy_key = new int[5];
         private bool wasd_move = false;
         //ステージ選択
-        private bool[] stage_clear = new bool[64];
+        private bool[] stage_clear = new bool[stage_max];
         private short stage_nest = 0;
         private short stage_cursor = 0;
         private short area_cursor = 0;
@@ -164,11 +164,11 @@ namespace Gardener
         private string area = "";
         private int playable = 0;
         //記録
-        private int[] recode_life = new int[64];
-        private int[] recode_deth = new int[64];
-        private int[] recode_direct = new int[64];
-        private int[] recode_resource = new int[64];
-        private int[] recode_time = new int[64];
+        private int[] recode_life = new int[stage_max];
+        private int[] recode_deth = new int[stage_max];
+        private int[] recode_direct = new int[stage_max];
+        private int[] recode_resource = new int[stage_max];
+        private int[] recode_time = new int[stage_max];
         private bool[] recipe = new bool[8];
         private int[] recipe_table = new int[8];
         private short[] chracter_id = new short[] { 0, 1, 2, 3, 5 };
@@ -258,11 +258,11 @@ namespace Gardener
                     // The current track's playback position carries over to the other track, so
                     // switching between the front and back sides keeps the music in step instead
                     // of restarting it.
-                    sound_pos = DX.GetCurrentPositionSoundMem(bgm_data.handle[5]);
-                    DX.StopSoundMem(bgm_data.handle[5]);
-                    bgm_id = 3;
-                    DX.SetCurrentPositionSoundMem(sound_pos, bgm_data.handle[3]);
-                    DX.PlaySoundMem(bgm_data.handle[3], DX.DX_PLAYTYPE_LOOP, 0);
+                    sound_pos = DX.GetCurrentPositionSoundMem(bgm_data.handle[(int)AreaMusic.Map_ura]);
+                    DX.StopSoundMem(bgm_data.handle[(int)AreaMusic.Map_ura]);
+                    bgm_id = (int)AreaMusic.Map;
+                    DX.SetCurrentPositionSoundMem(sound_pos, bgm_data.handle[(int)AreaMusic.Map]);
+                    DX.PlaySoundMem(bgm_data.handle[(int)AreaMusic.Map], DX.DX_PLAYTYPE_LOOP, 0);
                     return;
                 }
                 // The back-side areas open only when at least five areas are available.
@@ -275,11 +275,11 @@ namespace Gardener
                 area_cursor = area_pos_ura[area_x, area_y];
                 player_id = 2;
                 Action_player_change(2, 0);
-                sound_pos = DX.GetCurrentPositionSoundMem(bgm_data.handle[3]);
-                DX.StopSoundMem(bgm_data.handle[3]);
-                bgm_id = 5;
-                DX.SetCurrentPositionSoundMem(sound_pos, bgm_data.handle[5]);
-                DX.PlaySoundMem(bgm_data.handle[5], DX.DX_PLAYTYPE_LOOP, 0);
+                sound_pos = DX.GetCurrentPositionSoundMem(bgm_data.handle[(int)AreaMusic.Map]);
+                DX.StopSoundMem(bgm_data.handle[(int)AreaMusic.Map]);
+                bgm_id = (int)AreaMusic.Map_ura;
+                DX.SetCurrentPositionSoundMem(sound_pos, bgm_data.handle[(int)AreaMusic.Map_ura]);
+                DX.PlaySoundMem(bgm_data.handle[(int)AreaMusic.Map_ura], DX.DX_PLAYTYPE_LOOP, 0);
                 Action_se_player("decide.wav");
             }
             //タイトルへ戻る
@@ -287,7 +287,7 @@ namespace Gardener
             {
                 if (fade_type == 0)
                     fade_type = 4;
-                next_scene = 0;
+                next_scene = Scene_title;
                 Action_se_player("cansel_1.wav");
             }
             //左にカーソル
@@ -418,7 +418,7 @@ namespace Gardener
                 // not yet cleared.
                 if (!stage_clear[stage_cursor + stage_ini[area_cursor]])
                     unlocked_stage = true;
-                next_scene = 1;
+                next_scene = Scene_action;
                 Action_se_player("decide.wav");
             }
             //エリア選択へ戻る
@@ -440,7 +440,7 @@ namespace Gardener
                     stage_id = stage_cursor;
                     stage_room = 2;
                     unlocked_stage = false;
-                    next_scene = 1;
+                    next_scene = Scene_action;
                     Action_se_player("decide.wav");
                 }
             }
@@ -510,7 +510,7 @@ namespace Gardener
             obj.stat[current_player] = (short)Act_status.Act_wait;
             obj.move_count[current_player] = 0;
 
-            Action_sound_player(3, true);
+            Action_sound_player((int)AreaMusic.Map, true);
 
             // Fade type 3 (fade-out finished) is switched to 5 here, so arriving at this scene
             // fades back in.
@@ -646,14 +646,14 @@ namespace Gardener
                 if (fade_type == 0)
                     fade_type = 1;
                 player_id = obj.id[current_player];
-                next_scene = 3;
+                next_scene = Scene_stage;
                 Action_se_player("decide.wav");
             }
             if (trigger[DX.KEY_INPUT_X] == 1)
             {
                 if (fade_type == 0)
                     fade_type = 4;
-                next_scene = 0;
+                next_scene = Scene_title;
                 Action_se_player("cansel_1.wav");
             }
         }
@@ -1013,17 +1013,17 @@ namespace Gardener
             StreamWriter writer = new StreamWriter(config_path, false, Encoding.ASCII);
             // Default pad masks are 16, 32, 64, 128 and 256, one per action key. config_load reads
             // only the first five values.
-            data = data + 16 + ",";
-            data = data + 32 + ",";
-            data = data + 64 + ",";
-            data = data + 128 + ",";
-            data = data + 256 + ",";
-            data = data + 512 + ",";
-            joy_key[0] = 16;
-            joy_key[1] = 32;
-            joy_key[2] = 64;
-            joy_key[3] = 128;
-            joy_key[4] = 256;
+            data = data + DX.PAD_INPUT_1 + ",";
+            data = data + DX.PAD_INPUT_2 + ",";
+            data = data + DX.PAD_INPUT_3 + ",";
+            data = data + DX.PAD_INPUT_4 + ",";
+            data = data + DX.PAD_INPUT_5 + ",";
+            data = data + DX.PAD_INPUT_6 + ",";
+            joy_key[0] = DX.PAD_INPUT_1;
+            joy_key[1] = DX.PAD_INPUT_2;
+            joy_key[2] = DX.PAD_INPUT_3;
+            joy_key[3] = DX.PAD_INPUT_4;
+            joy_key[4] = DX.PAD_INPUT_5;
             writer.Write(data);
             writer.Close();
         }

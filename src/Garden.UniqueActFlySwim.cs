@@ -81,7 +81,7 @@ namespace Gardener
                         ef.animanual[ef_num_1] = true;
                         // The hit element is tied to effect ef_num_1, so it follows the flying
                         // ball, and it lives Fontsize frames.
-                        int el_num = Action_hit_appear(obj.element[num], ef_num_1, 3, 0, 0, 32, 32, Fontsize);
+                        int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 32, 32, Fontsize);
                         hit.el_vx[el_num] = 10 * obj.direct[num];
                         hit.el_vy[el_num] = 5;
                         Action_se_stop("charge_bullet.wav");
@@ -110,7 +110,7 @@ namespace Gardener
                         ef.blend_pal[ef_num_1] = 192;
                         ef.aniloop[ef_num_1] = true;
                         ef.loop_max[ef_num_1] = 10;
-                        int el_num = Action_hit_appear(obj.element[num], ef_num_1, 3, 0, 0, 64, 64, Fontsize);
+                        int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 64, 64, Fontsize);
                         hit.el_vx[el_num] = 10 * obj.direct[num];
                         hit.el_vy[el_num] = -5;
                         hit.power[el_num] = 4;
@@ -166,7 +166,7 @@ namespace Gardener
                     ef.blend_pal[ef_num_1] = 255;
                     ef.animanual[ef_num_1] = true;
                     ef.gravity[ef_num_1] = true;
-                    int el_num = Action_hit_appear(obj.element[num], ef_num_1, 3, 0, 0, 32, 32, 16);
+                    int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 32, 32, 16);
                     hit.el_vx[el_num] = 10 * obj.direct[num];
                     hit.el_vy[el_num] = 5;
                     Action_se_player("shot.wav");
@@ -243,7 +243,7 @@ namespace Gardener
                     ef.blend_pal[ef_num_1] = 255;
                     // The blast at step 16 is set where the steered ball has got to; it is the
                     // widest hit here (80 by 80) and lasts Fontsize / 2 frames.
-                    int el_num = Action_hit_appear(obj.element[num], ef_num_1, 3, 0, 0, 80, 80, Fontsize / 2);
+                    int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 80, 80, Fontsize / 2);
                     hit.el_vx[el_num] = 10 * obj.direct[num];
                     hit.el_vy[el_num] = -5;
                     hit.power[el_num] = 4;
@@ -416,7 +416,7 @@ namespace Gardener
                     ef.blend_pal[ef_num_1] = 255;
 
                     //ヒットエレメント生成
-                    int el_num = Action_hit_appear(obj.element[num], ef_num_1, 3, 0, 0, 64, 64, time_limit);
+                    int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 64, 64, time_limit);
                     hit.el_vx[el_num] = 1 * obj.direct[num];
                     hit.el_vy[el_num] = -5;
                     hit.power[el_num] = 2;
@@ -478,7 +478,7 @@ namespace Gardener
                     ef.blend_pal[ef_num_1] = 255;
 
                     //ヒットエレメント生成
-                    int el_num = Action_hit_appear(obj.element[num], ef_num_1, 3, 0, 0, 64, 64, time_limit);
+                    int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 64, 64, time_limit);
                     hit.el_vx[el_num] = 8 * obj.direct[num];
                     hit.el_vy[el_num] = -5;
                     hit.power[el_num] = 2;
@@ -1019,7 +1019,7 @@ namespace Gardener
                         ef.blend_pal[ef_num_1] = 255;
                         ef.animanual[ef_num_1] = true;
 
-                        int el_num = Action_hit_appear(obj.element[num], ef_num_1, 3, 0, 0, 32, 32, Fontsize);
+                        int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 32, 32, Fontsize);
                         hit.el_vx[el_num] = 10 * obj.direct[num];
                         hit.el_vy[el_num] = 5;
 

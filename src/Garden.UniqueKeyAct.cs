@@ -437,7 +437,7 @@ namespace Gardener
                     ef.blender[add_ef]=1;
                     ef.blend_pal[add_ef]=192;
 
-			        var s=Action_hit_appear(obj.element[num],add_ef,3,0.0,0.0,64,32,12);
+			        var s=Action_hit_appear(obj.element[num],add_ef,(int)Elements_name.Effect,0.0,0.0,64,32,12);
 					hit.el_vx[s] = 10.0 * obj.direct[num];
 					hit.el_vy[s] = -5.0;
 					obj.inv_count[num] = 1;
@@ -457,7 +457,7 @@ namespace Gardener
 					ef.blender[add_ef]=1;
 					ef.blend_pal[add_ef]=192;
 					
-					int u=Action_hit_appear(obj.element[num],add_ef,3,0.0,0.0,64,32,12);
+					int u=Action_hit_appear(obj.element[num],add_ef,(int)Elements_name.Effect,0.0,0.0,64,32,12);
 					hit.el_vx[u] = 15.0 * obj.direct[num];
 					hit.el_vy[u] = -5.0;
 				}
@@ -671,7 +671,7 @@ namespace Gardener
 				// Frame 29 places gimmick 10 in front of the player without collision and ends the
 				// move.
 				if(obj.move_count[num]==29){
-					int _n = Action_gimic_set(10,obj.x[num]+32*obj.direct[num],obj.y[num],32,64);
+					int _n = Action_gimic_set((int)Gimic_name.spring,obj.x[num]+32*obj.direct[num],obj.y[num],32,64);
 					obj.collide[_n]=false;
 					obj.stat[num]=0;
 					obj.move_count[num]=0;
@@ -684,7 +684,7 @@ namespace Gardener
 				var fx=obj.child_ef[num];
 				if(obj.move_count[num]==1){
 					obj.child_ef[num]=Action_effect_appear(num,"spring_eff2.png",0,obj.x[num],obj.y[num],0,0,obj.direct[num]);
-					var s=Action_hit_appear(obj.element[num],obj.child_ef[num],3,0.0,0.0,64,64,26);
+					var s=Action_hit_appear(obj.element[num],obj.child_ef[num],(int)Elements_name.Effect,0.0,0.0,64,64,26);
 					hit.el_vx[s] = 10.0 * obj.direct[num];
 					hit.el_vy[s] = -24.0;
 					hit.power[s] = 4;
@@ -703,8 +703,8 @@ namespace Gardener
 					if(Action_gimic_check((int)ef.x[fx],(int)ef.y[fx])>=1){
 						return -1;
 					}
-					var _n=Action_gimic_set(10,ef.x[fx],ef.y[fx],32,64);
-					var s=Action_hit_appear(4,_n,4,0,0,64,64,8);
+					var _n=Action_gimic_set((int)Gimic_name.spring,ef.x[fx],ef.y[fx],32,64);
+					var s=Action_hit_appear((int)Elements_name.Gimic,_n,(int)Elements_name.Gimic,0,0,64,64,8);
 					hit.el_vx[s] = 10.0 * obj.direct[num];
 					hit.el_vy[s] = 0;
 					hit.power[s] = 4;
@@ -900,7 +900,7 @@ namespace Gardener
 				// From frame 19 on, a hit area rides the latest afterimage every frame until
 				// landing.
 				if(obj.move_count[num]>=19){
-					var _s=Action_hit_appear(obj.element[num],add_ef,3,0,Max_speed,48,64,2);
+					var _s=Action_hit_appear(obj.element[num],add_ef,(int)Elements_name.Effect,0,Max_speed,48,64,2);
 					hit.el_vx[_s] = -10.0 * obj.direct[num];
 					hit.el_vy[_s] = 30.0;
 					hit.power[_s] = 1;
@@ -922,7 +922,7 @@ namespace Gardener
 			}else if(obj.stat[num]==30){
 				
 				if(obj.move_count[num]==5){
-					int _magma= Action_gimic_set(10,obj.x[num],obj.y[num]+48,32,64);
+					int _magma= Action_gimic_set((int)Gimic_name.spring,obj.x[num],obj.y[num]+48,32,64);
 					obj.vy[_magma]=10.0;
 					obj.collide[_magma]=false;
 					Action_se_player("throw.wav");

@@ -18,7 +18,7 @@ namespace Gardener {
 			strings = Load_database ("data/database/character.csv");
 			int charaid = 1;
 
-			for(charaid = 1; charaid < 256; charaid++) {
+			for(charaid = 1; charaid < database_max; charaid++) {
 				
 				if(strings [charaid, 0] == "") {
 					break;
@@ -38,7 +38,7 @@ namespace Gardener {
 			strings = Load_database ("data/database/player.csv");
 			charaid = 1;
 
-			for(charaid = 1; charaid < 256; charaid++) {
+			for(charaid = 1; charaid < database_max; charaid++) {
 
 				if(strings [charaid, 0] == "") {
 					break;
@@ -132,7 +132,7 @@ namespace Gardener {
 				strings = Load_database (anime_file);
 				int num = 0;
 
-				for(int i = 1; i < 256; i++) {
+				for(int i = 1; i < database_max; i++) {
 
 					if(strings [i, 0] == null) {
 						break;

@@ -192,7 +192,7 @@ namespace Gardener {
 		
 			strings = Load_database ("data/database/gimic.csv");
 
-			for(int i = 1; i < 256; i++) {
+			for(int i = 1; i < database_max; i++) {
 				
 				if(strings [i, 0] == "") {
 					break;
@@ -250,7 +250,7 @@ namespace Gardener {
 		
 			strings = Load_database ("data/database/material.csv");
 
-			for(int i = 1; i < 256; i++) {
+			for(int i = 1; i < database_max; i++) {
 				
 				if(strings [i, 0] == "") {
 					break;
@@ -283,7 +283,7 @@ namespace Gardener {
 		
 			strings = Load_database ("data/database/craft.csv");
 
-			for(int i = 1; i < 256; i++) {
+			for(int i = 1; i < database_max; i++) {
 
 				//クラフト情報
 				craft_type [i - 1] = Convert.ToInt32 (strings [i, 0]);
