@@ -77,7 +77,7 @@ namespace Gardener
                         tip_y >= 0 && tip_y < 1024
                         )
                     {
-                        chip = (int)map_collision[tip_x, tip_y];
+                        chip = map_collision[tip_x, tip_y];
                         chip = Action_collide_converter(chip);            //コリジョン値修正
                     }
                     else
@@ -227,7 +227,7 @@ namespace Gardener
                     }
 
                     //マップチップ取得
-                    chip = (int)map_collision[tip_x, tip_y];
+                    chip = map_collision[tip_x, tip_y];
                     chip = Action_collide_converter(chip);            //コリジョン値修正
 
                     // Chips 0..2 are ignored here, so only slope-type chips (3 and up, except
@@ -303,7 +303,7 @@ namespace Gardener
             //チップ左右判定
             for (int i = 0; i < coly / 32; i++)
             {
-                for (int j = 0; j <= (int)speed_cnt + 1; j++)
+                for (int j = 0; j <= speed_cnt + 1; j++)
                 {
                     //左右判定用チップ番号
                     int patch_tip_x = (int)(x + Max_speed + ((colx / 2) + j) * type);
@@ -326,7 +326,7 @@ namespace Gardener
                         tip_y >= 0 && tip_y <= stage_height
                         )
                     {
-                        chip = (int)map_collision[tip_x, tip_y];
+                        chip = map_collision[tip_x, tip_y];
                         chip = Action_collide_converter(chip);            //コリジョン値修正
                     }
                     else
@@ -456,11 +456,11 @@ namespace Gardener
                 if (tip_y >= stage_height)
                 {
                     tip_y = stage_height - 1;
-                    chip = (int)map_collision[tip_x, tip_y];
+                    chip = map_collision[tip_x, tip_y];
                 }
                 else
                 {
-                    chip = (int)map_collision[tip_x, tip_y];
+                    chip = map_collision[tip_x, tip_y];
                 }
             }
             else
@@ -508,7 +508,7 @@ namespace Gardener
             tip_x = (int)((obj.x[num] + Max_speed) / 32);
             tip_y = (int)((obj.y[num]) / 32);
             // The unlock check looks one tile ahead in the facing direction.
-            tip_x += (int)(obj.direct[num]);
+            tip_x += obj.direct[num];
 
             //マップチップ取得
             if (tip_x >= 0 && tip_y >= 0&&
@@ -517,11 +517,11 @@ namespace Gardener
                 if (tip_y >= stage_height)
                 {
                     tip_y = stage_height - 1;
-                    chip = (int)map_collision[tip_x, tip_y];
+                    chip = map_collision[tip_x, tip_y];
                 }
                 else
                 {
-                    chip = (int)map_collision[tip_x, tip_y];
+                    chip = map_collision[tip_x, tip_y];
                 }
             }
             else
@@ -542,7 +542,7 @@ namespace Gardener
             if (tip_x >= 0 && tip_y >= 0 &&
                 tip_x < stage_width && tip_y < stage_height)
             {
-                chip = (int)map_collision[tip_x, tip_y];
+                chip = map_collision[tip_x, tip_y];
             }
             else
             {

@@ -262,7 +262,7 @@ namespace Gardener
                 }
             }
 
-            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, (int)mask_pal);
+            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, mask_pal);
 
             for (int h = cam_x_tile; h < cam_x_tile + (window_x / 32) + 3; h++)
             {

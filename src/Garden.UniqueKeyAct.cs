@@ -289,13 +289,13 @@ namespace Gardener
                         //エフェクト
                         if (obj.child_ef[num] == -1) { 
 					        obj.child_ef[num] = Action_effect_appear(num, "magnethand.png", 0, obj.x[num], obj.y[num], 0, 0, obj.direct[num]);
-					        ef.follow[(int)obj.child_ef[num]] = true;
-					        ef.follow_x[(int)obj.child_ef[num]] = Max_speed;
-					        ef.follow_y[(int)obj.child_ef[num]] = -32;
-					        ef.blender[(int)obj.child_ef[num]] = 1;
-					        ef.blend_pal[(int)obj.child_ef[num]] = 192;
-					        ef.animanual[(int)obj.child_ef[num]] = true;
-					        ef.anima_id[(int)obj.child_ef[num]] = 1;
+					        ef.follow[obj.child_ef[num]] = true;
+					        ef.follow_x[obj.child_ef[num]] = Max_speed;
+					        ef.follow_y[obj.child_ef[num]] = -32;
+					        ef.blender[obj.child_ef[num]] = 1;
+					        ef.blend_pal[obj.child_ef[num]] = 192;
+					        ef.animanual[obj.child_ef[num]] = true;
+					        ef.anima_id[obj.child_ef[num]] = 1;
                         }
 				        Action_se_player("magnet_noise.wav");
 						break;
@@ -306,13 +306,13 @@ namespace Gardener
 						//エフェクト
 						if (obj.child_ef[num]==-1) {
 							obj.child_ef[num] = Action_effect_appear(num, "magnethand.png", 0, obj.x[num], obj.y[num], 0, 0, obj.direct[num]);
-							ef.follow[(int)obj.child_ef[num]] = true;
-							ef.follow_x[(int)obj.child_ef[num]] = Max_speed;
-							ef.follow_y[(int)obj.child_ef[num]] = -32;
-							ef.blender[(int)obj.child_ef[num]] = 1;
-							ef.blend_pal[(int)obj.child_ef[num]] = 192;
-							ef.animanual[(int)obj.child_ef[num]] = true;
-							ef.anima_id[(int)obj.child_ef[num]] = 0;
+							ef.follow[obj.child_ef[num]] = true;
+							ef.follow_x[obj.child_ef[num]] = Max_speed;
+							ef.follow_y[obj.child_ef[num]] = -32;
+							ef.blender[obj.child_ef[num]] = 1;
+							ef.blend_pal[obj.child_ef[num]] = 192;
+							ef.animanual[obj.child_ef[num]] = true;
+							ef.anima_id[obj.child_ef[num]] = 0;
 						}
 						Action_se_player("magnet_noise.wav");
 						break;
@@ -447,9 +447,9 @@ namespace Gardener
 				// Each frame after landing, a wave effect and a hit area are spawned behind the
 				// shockwave as long as it exists.
 				if (obj.child_ef[num]!=-1 && obj.move_count[num] >= 2){
-					if (ef.exist[(int)obj.child_ef[num]])
+					if (ef.exist[obj.child_ef[num]])
                 {
-					int orbit=(int)obj.child_ef[num];
+					int orbit=obj.child_ef[num];
 					
 					add_ef = Action_effect_appear(num,"wave.png",0,ef.x[orbit]-Max_speed*ef.direct[orbit],ef.y[orbit]-Max_speed,0,0,ef.direct[orbit]);
 					

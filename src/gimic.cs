@@ -65,7 +65,7 @@ namespace Gardener
 			if (chip_y < 0) return 0;
 			else
 			{
-				ck = (int)st_data.stage_collide[chip_x, chip_y];
+				ck = st_data.stage_collide[chip_x, chip_y];
 			}
 			return ck;
 		}
@@ -303,7 +303,7 @@ namespace Gardener
 				case (int)Gimic_name.spring:
 					// Near the top of the map the spring stops without launching, so the rider is
 					// never placed above y = 0.
-					if (obj.y[num_gim] - (double)56 < 0)
+					if (obj.y[num_gim] - 56 < 0)
 					{
 						obj.handle[num_gim] = 0;
 						obj.gimcnt[num_gim] = 0;
@@ -336,24 +336,24 @@ namespace Gardener
 						// does not change here.
 						Math.Min(obj.x[num_obj], obj.x[num_gim] + Max_speed);
 						Math.Max(obj.x[num_obj], obj.x[num_gim] - Max_speed);
-						obj.y[num_obj] = obj.y[num_gim] - (double)56;
+						obj.y[num_obj] = obj.y[num_gim] - 56;
 						obj.handle[num_gim] = 0;
 					}
 					if (obj.gimcnt[num_gim] >= 2 && obj.gimcnt[num_gim] <= 4)
 					{
-						obj.y[num_obj] = obj.y[num_gim] - (double)50;
+						obj.y[num_obj] = obj.y[num_gim] - 50;
 						obj.handle[num_gim] = 1;
 					}
 					if (obj.gimcnt[num_gim] >= 5 && obj.gimcnt[num_gim] <= 7)
 					{
 						obj.x[num_obj] = obj.x[num_gim];
-						obj.y[num_obj] = obj.y[num_gim] - (double)32;
+						obj.y[num_obj] = obj.y[num_gim] - 32;
 						obj.handle[num_gim] = 2;
 					}
 					if (obj.gimcnt[num_gim] == 8)
 					{
 						Action_se_player("spring.wav");
-						obj.y[num_obj] = obj.y[num_gim] - (double)64;
+						obj.y[num_obj] = obj.y[num_gim] - 64;
 						obj.handle[num_gim] = 0;
 						obj.vy[num_obj] = -20;
 					}
@@ -382,7 +382,7 @@ namespace Gardener
 				case (int)Gimic_name.booli://ぼうり
 					// Stops when the gimic is within 32 pixels of either end of the map, so the
 					// push does not carry the object off the map.
-					if (obj.x[num_gim] - (double)32 < 0 ||  obj.x[num_gim] + 32 > stage_width * 32)
+					if (obj.x[num_gim] - 32 < 0 || obj.x[num_gim] + 32 > stage_width * 32)
 					{
 						obj.handle[num_gim] = 0;
 						obj.gimcnt[num_gim] = 0;
