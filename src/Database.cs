@@ -41,12 +41,11 @@ namespace Gardener{
 
             const int MAXLENGTH = 65535;
             StringBuilder strLine = new StringBuilder(MAXLENGTH);
-            string File_load = File_csv;
 
             string[,] database = new string[database_max, database_max];
 
-            handle = DX.FileRead_open(File_load);
-            sizeof_file = DX.FileRead_size(File_load);
+            handle = DX.FileRead_open(File_csv);
+            sizeof_file = DX.FileRead_size(File_csv);
 
             while (DX.FileRead_eof(handle) == 0)
             {
@@ -101,12 +100,11 @@ namespace Gardener{
            
             const int MAXLENGTH = 65535;
             StringBuilder strLine = new StringBuilder(MAXLENGTH);
-            string File_load = File_txt;
 
             string[,] database = new string[database_max, database_max];
 
-            handle = DX.FileRead_open(File_load);
-            sizeof_file = DX.FileRead_size(File_load);
+            handle = DX.FileRead_open(File_txt);
+            sizeof_file = DX.FileRead_size(File_txt);
 
             // 指定のファイルをオープンし、内容を strLine に入る
             while (DX.FileRead_eof(handle) == 0)

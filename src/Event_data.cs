@@ -31,10 +31,9 @@ namespace Gardener {
         /// Blue (0,0,255) is set as the transparent colour before loading. If all 256 slots are
         /// taken by other names, i reaches 256 and the index throws.
         /// </summary>
-        public int picture_handle(string _pictname)
+        public int picture_handle(string _pict_name)
         {
             
-            string _pict_name = _pictname;
             int i;
             for (i = 0; i < database_max; i++)
             {

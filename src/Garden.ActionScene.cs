@@ -596,8 +596,8 @@ namespace Gardener
                 DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, obj.think_fade[num] * 255 / 30);
                 DX.DrawRotaGraph(x, y - 64, 1, 0, system.think, 1);
                 int recipe_id = recipe_table[craft_cursor];
-                if (mt_data.craft_type[recipe_id] == 4) DX.DrawRotaGraph(x, y - 64, 1, 0, gm_data.handle[mt_data.craft_id[recipe_id], 0], 1);
-                if (mt_data.craft_type[recipe_id] == 6) DX.DrawRotaGraph(x, y - 64, 1, 0, mt_data.handle[mt_data.craft_id[recipe_id], 0], 1);
+                if (mt_data.craft_type[recipe_id] == (int)Elements_name.Gimic) DX.DrawRotaGraph(x, y - 64, 1, 0, gm_data.handle[mt_data.craft_id[recipe_id], 0], 1);
+                if (mt_data.craft_type[recipe_id] == (int)Elements_name.Material) DX.DrawRotaGraph(x, y - 64, 1, 0, mt_data.handle[mt_data.craft_id[recipe_id], 0], 1);
                 DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
             }
         }

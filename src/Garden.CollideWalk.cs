@@ -7,29 +7,23 @@ namespace Gardener
         /// <summary>
         /// 当たり判定による移動
         /// </summary>
-        /// <param name="_x">X</param>
-        /// <param name="_y">Y</param>
-        /// <param name="_vx">加速x</param>
-        /// <param name="_vy">加速y</param>
+        /// <param name="x">X</param>
+        /// <param name="y">Y</param>
+        /// <param name="vx">加速x</param>
+        /// <param name="vy">加速y</param>
         /// <param name="stat">状態</param>
-        /// <param name="_colx">当たりx</param>
-        /// <param name="_coly">当たりy</param>
+        /// <param name="colx">当たりx</param>
+        /// <param name="coly">当たりy</param>
         /// <param name="element">元素特性</param>
         /// <param name="pratform">地形演算による通行可能判定</param>
         /// <returns>修正値 [0]x [1]y [2]vx [3]vy [4]状態 [5]ジャンプリセット [6]浮遊リセット [7]壁接触 [8]すり抜け</returns>
         private double[] Action_collide
         (
-            double _x, double _y,
-            double _vx, double _vy, int stat, double _colx, double _coly,
+            double x, double y,
+            double vx, double vy, int stat, double colx, double coly,
             int element, bool pratform
         )
         {
-            double vx = _vx;
-            double vy = _vy;
-            double x = _x;
-            double y = _y;
-            double colx = _colx;
-            double coly = _coly;
             int tip_x;
             int tip_y;
             double dirf_x;
@@ -1021,7 +1015,7 @@ namespace Gardener
 
                     // Craft type 4 spawns a gimmick and type 6 a material, 80 pixels above the
                     // crafter; other types consume materials only.
-                    if (mt_data.craft_type[recipe] == 4)
+                    if (mt_data.craft_type[recipe] == (int)Elements_name.Gimic)
                     {
                         //ギミック呼び出し
                         int gm_id = mt_data.craft_id[recipe];
@@ -1034,11 +1028,11 @@ namespace Gardener
                         obj.direct[ind] = obj.direct[num];
                         obj.collide[ind] = false;
                     }
-                    if (mt_data.craft_type[recipe] == 6)
+                    if (mt_data.craft_type[recipe] == (int)Elements_name.Material)
                     {
                         //素材マテリアル呼び出し
                         int mt_id = mt_data.craft_id[recipe];
-                        int ind = Action_material_set
+                        Action_material_set
                             (
                             mt_id,
                             obj.x[num], obj.y[num] - 80,

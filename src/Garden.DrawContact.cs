@@ -64,18 +64,6 @@ namespace Gardener
 
             for (int cnt = 0; cnt < 4; cnt++)//数表示
             {
-                int pallet = 1;
-
-                if (cnt == 0)
-                {
-                    pallet = 0;
-                }
-
-                if (cnt == 3)
-                {
-                    pallet = 2;
-                }
-
                 draw_x = (int)obj.x[current_player] - cam_x + (cnt * 32) - 64;
                 draw_y = (int)obj.y[current_player] - cam_y + (1 * 32);
 
@@ -461,7 +449,7 @@ namespace Gardener
         {
             // Draws the 64 px panel along the bottom of the window, the player's face and, in a
             // boss room, the boss health bar.
-            int x = 0; int y = 0;
+            int x = 0;
             const int height = 64;
 
             int top_y = window_y - height;
@@ -471,7 +459,6 @@ namespace Gardener
             DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
 
             int graf_num = 0;
-            int player_num = obj.id[current_player];
 
             // Emote 1 is shown while the player is in state 8 or a map restart is pending.
             if (obj.stat[current_player] == (int)Object_Stat.damage) graf_num = 1;
@@ -713,14 +700,6 @@ namespace Gardener
             Draw_string(screenCaption, 64, 0, screenCaption.Length);
 
             DX.DrawRotaGraph(stage_pos_x + 128, stage_pos_y - 96, 1, 0, system.stage_clear, 1);
-
-            string second_1over;
-            second_1over = "";
-
-            if (second < 10)
-            {
-                second_1over = "0";
-            }
 
             for (short cnt = 0; cnt < 3; cnt++)
             {
@@ -1238,11 +1217,6 @@ namespace Gardener
 
                 double tox = (obj.x[q] + obj.vx[q]);
                 double toy = (obj.y[q] + obj.vy[q]);
-
-                int direct = 1;
-
-                if (aox > tox) direct = 1;
-                if (aox < tox) direct = -1;
 
                 side_x = (obj.col_x[i] + obj.col_x[q]) / 2 - 8;
                 side_y = (obj.col_y[i] + obj.col_y[q]) / 2 - 8;

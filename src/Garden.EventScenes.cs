@@ -434,13 +434,12 @@ namespace Gardener
                         case "if":
 
                             // 分岐
-                            string[] order = new string[2];
                             int count = ev_data.param[i, 0].Length;
                             // The first parameter is taken to have one wrapping character at each
                             // end, and both are removed. A text of "(a==b)" with length 6 becomes
                             // "a==b". The text must be at least two characters long.
                             string ope = ev_data.param[i, 0].Substring(1, count - 2);
-                            order = Event_operand_separate(ope);
+                            string[] order = Event_operand_separate(ope);
                             // The two sides are compared as strings, so "01" and "1" are not equal
                             // even though they stand for the same number.
                             block_run = Event_operand_culcurate(order[0], order[1]);
@@ -1117,10 +1116,9 @@ namespace Gardener
         /// </summary>
         void Stage_pop_animation()
         {
-            int ef_num = 0;
             if(stpop_counter == 0)
             {
-                int anm = Action_effect_appear(ef_num, "boost.png", 0, obj.x[current_player] + 160, obj.y[current_player],
+                int anm = Action_effect_appear(0, "boost.png", 0, obj.x[current_player] + 160, obj.y[current_player],
                     0, 0, 1);
                 ef.follow[anm] = false;
 

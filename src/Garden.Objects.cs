@@ -1024,8 +1024,7 @@ namespace Gardener {
 
                         /*ギミック系の処理*/
                         if (obj.element[i] == (int)Elements_name.Gimic) {
-                            var gm_id = obj.id[i];
-                            switch (gm_id) {
+                            switch (obj.id[i]) {
                                 case (int)Gimic_name.switch_blue:
                                 case (int)Gimic_name.switch_red:
                                     Action_gimic_atkrun(i);

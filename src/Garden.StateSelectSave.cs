@@ -709,21 +709,16 @@ namespace Gardener
 
         #region Environment_Setup
         // 文字列を表示する関数
-        //_str    描画する文字列
-        //_x, _y  座標
+        //text    描画する文字列
+        //x, y    座標
         //\n 改行、\c[番号] 色変更
-        private int Draw_string(string _strings, int _txtx, int _txty, int _strlen)
+        private int Draw_string(string text, int x, int y, int length)
         {
-            string text = _strings;
             string ch;
-            int length = _strlen;
             int font_w = Fontsize;
             int font_h = Fontsize;
             int offset_x = 0;
-            int x = _txtx;
-            int y = _txty;
             int line = 0;
-            int column = 0;
             // Each call starts in black. A colour set by \c only lasts until the end of this
             // string.
             uint color = DX.GetColor(0, 0, 0);
@@ -740,7 +735,6 @@ namespace Gardener
                     //改行
                     if (ch == "n")
                     {
-                        column = 0;
                         offset_x = 0;
                         line++;
                         continue;
@@ -796,7 +790,6 @@ namespace Gardener
                 {
                     offset_x += font_w;
                 }
-                column++;
             }
             return length;
         }
@@ -826,11 +819,10 @@ namespace Gardener
         }
 
         //カーソルを上下左右で動かす
-        private int choose(int _cursor, int _max)
+        private int choose(int cursor, int _max)
         {
             // Moves by one step and wraps within 0.._max - 1. Pressing both directions in the same
             // frame cancels out. _max must be positive.
-            int cursor = _cursor;
             if (trigger[DX.KEY_INPUT_UP] == 1 || trigger[DX.KEY_INPUT_LEFT] == 1)
             {
                 cursor--;

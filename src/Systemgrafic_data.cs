@@ -168,10 +168,8 @@ namespace Gardener{
 
 			// window_x y は16の倍数でウィンドウの幅大きさを決める
 			
-			public void Make_window(int _win_x,int _win_y){
+			public void Make_window(int win_x,int win_y){
 
-				int win_x = _win_x; int win_y = _win_y;
-			
 				int graf = 0;
 
 				variable_window = DX.MakeScreen (win_x, win_y); //描画用スクリーンを作る

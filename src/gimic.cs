@@ -264,11 +264,6 @@ namespace Gardener
 				//すり抜けるべきかの判定対象支点
 				px2 = obj.x[i] + obj.vx[i];
 				py2 = obj.y[i] + obj.vy[i];
-				//X軸がすれ違っているか判定
-				int direct = 1;
-				if (px1 > px2) direct = 1;
-				if (px1 < px2) direct = -1;
-				//
 
 				//支点の間
 				col_x = obj.col_x[i] / 2 + plus_x;
@@ -744,9 +739,8 @@ namespace Gardener
 				}
 			}
 		}
-		void Action_unlock_replace(int col_id, int check_x, int check_y)
+		void Action_unlock_replace(int col_id, int x, int check_y)
 		{
-			int x = check_x;
 			// Material slot 8 pays for unlocking id 17 and slot 9 for id 19; nothing happens if
 			// there is none left.
 			if (mat.material_num[8] <= 0 && col_id == 17) return;
@@ -756,16 +750,12 @@ namespace Gardener
 			//placeable off
 			for (int y = check_y - 1; y > -1; y--)
 			{
-				int _col_id = map_collision[x, y];
-
-				if (_col_id != col_id + 1) break;
+				if (map_collision[x, y] != col_id + 1) break;
 				Action_chip_eraser(col_id + 1, x, y);
 			}
 			for (int y = check_y + 1; y < 1024; y++)
 			{
-				int _col_id = map_collision[x, y];
-
-				if (_col_id != col_id + 1) break;
+				if (map_collision[x, y] != col_id + 1) break;
 				Action_chip_eraser(col_id + 1, x, y);
 			}
 			if(col_id==17) mat.material_num[8]--;

@@ -177,7 +177,6 @@ namespace Gardener
             String[] tile_id;
             int i, j, k;
             int X, Y;
-            string tmp_name;
             int en_num = 0;
             int gi_num = 0;
             int ma_num = 0;
@@ -254,7 +253,6 @@ namespace Gardener
             i = -1;
             j = -1;
             k = -1;
-            tmp_name = "";
             en_num = 0;
             gi_num = 0;
             ma_num = 0;

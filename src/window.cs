@@ -49,15 +49,12 @@ namespace Gardener
             // Slides a window up from window_y (480) to _position over _end frames. Returns -1
             // once the counter reaches _end.
             int wp = _position;
-            int wpe = _end;
-            int wid = _id;
-            bool wst = _start;
 
             // A start call only resets the counter and returns 480, so the window begins fully off
             // the bottom.
-            if (wst)
+            if (_start)
             {
-                this.counter[wid] = 0;
+                this.counter[_id] = 0;
                 wp = window_y;
             }
             else
@@ -65,18 +62,18 @@ namespace Gardener
                 // The angle runs from 0 to pi/2, so cos falls from 1 to 0 and the window eases
                 // from 480 to _position. With _end 30 and counter 15, cos(pi/4) is about 0.707,
                 // giving _position + 0.707 * (480 - _position).
-                double th = Math.PI / 2 * this.counter[wid] / wpe;
+                double th = Math.PI / 2 * this.counter[_id] / _end;
                 wp = (int)(_position + (window_y - _position) * Math.Cos(th));
 
                 // This check comes after the position is computed, so the frame with counter ==
                 // _end returns -1 instead of its final position.
-                if (this.counter[wid] == wpe)
+                if (this.counter[_id] == _end)
                 {
                     return -1;
                 }
             }
 
-            this.counter[wid]++;
+            this.counter[_id]++;
 
             return wp;
         }
@@ -87,28 +84,25 @@ namespace Gardener
             // The reverse of Pop_up: it moves from _position down to 480 over _end frames and
             // returns -1 when finished.
             int wp = _position;
-            int wpe = _end;
-            int wid = _id;
-            bool wst = _start;
 
-            if (wst)
+            if (_start)
             {
-                this.counter[wid] = 0;
+                this.counter[_id] = 0;
                 wp = _position;
             }
             else
             {
                 // sin rises from 0 to 1, so the window starts at _position and ends at window_y.
-                double sh = Math.PI / 2 * this.counter[wid] / wpe;
+                double sh = Math.PI / 2 * this.counter[_id] / _end;
                 wp = (int)(_position + (window_y - _position) * Math.Sin(sh));
 
-                if (this.counter[wid] == wpe)
+                if (this.counter[_id] == _end)
                 {
                     return -1;
                 }
             }
 
-            this.counter[wid]++;
+            this.counter[_id]++;
 
             return wp;
         }
