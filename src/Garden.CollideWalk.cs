@@ -58,10 +58,10 @@ namespace Gardener
                 for (int j = 0; j <= speed_cnt + 1; j++)
                 {
                     //上下判定用チップ番号
-                    tip_x = (int)(x + Max_speed + (32 * -i)) / 32;
+                    tip_x = (int)(x + 16 + (32 * -i)) / 32;
                     // Probe row sits half a body height plus j pixels beyond the centre, on the
                     // side given by type.
-                    tip_y = (int)(y + Max_speed + (coly / 2.0 + j) * type) / 32;
+                    tip_y = (int)(y + 16 + (coly / 2.0 + j) * type) / 32;
                     //マップチップ取得
                     chip = 0;
                     // This bound is a fixed 1024 tiles, not stage_width/stage_height as in the
@@ -112,10 +112,10 @@ namespace Gardener
                     //チップとの誤差判定
                     dirf_x = Math.Abs(x - (tip_x * 32));
                     dirf_y = Math.Abs(y - (tip_y * 32));
-                    sizf_x = (colx / 2) + Max_speed;
-                    sizf_y = (coly / 2) + Max_speed;
+                    sizf_x = (colx / 2) + 16;
+                    sizf_y = (coly / 2) + 16;
 
-                    // Overlap test on tile corner against body half-extents padded by Max_speed on
+                    // Overlap test on tile corner against body half-extents padded by half a tile on
                     // both axes.
                     if (dirf_x <= sizf_x && dirf_y <= sizf_y)
                     {
@@ -146,17 +146,17 @@ namespace Gardener
 
                         // On slope chips the push-out also shifts y by the horizontal offset
                         // inside the tile, so the resting height follows the slope: at x -
-                        // tip_x*32 = 0 the shift is Max_speed.
+                        // tip_x*32 = 0 the shift is 16.
                         if (chip == 3 || chip == 9)
                         {
                             //斜めめり込みよけ(右に重力がかかる)
-                            y = y + (Max_speed - (x - (tip_x * 32)));
+                            y = y + (16 - (x - (tip_x * 32)));
                         }
 
                         if (chip == 4 || chip == 10)
                         {
                             //斜めめり込みよけ(左に重力がかかる)
-                            y = y + (Max_speed + (x - (tip_x * 32)));
+                            y = y + (16 + (x - (tip_x * 32)));
                         }
 
                         //接地判定
@@ -206,8 +206,8 @@ namespace Gardener
                 for (int j = 0; j <= 2; j++)
                 {
                     //斜面判定用座標
-                    int patch_tip_x = (int)(x + Max_speed + (i) * type);
-                    int patch_tip_y = (int)(y + Max_speed + (coly / 4));
+                    int patch_tip_x = (int)(x + 16 + (i) * type);
+                    int patch_tip_y = (int)(y + 16 + (coly / 4));
                     tip_x = patch_tip_x / 32;
                     // Checks the probe tile and the two tiles below it, so a body stepping onto a
                     // descending slope still snaps down.
@@ -239,8 +239,8 @@ namespace Gardener
                     //チップとの誤差判定
                     dirf_x = Math.Abs(x - (tip_x * 32));
                     dirf_y = Math.Abs(y - (tip_y * 32));
-                    sizf_x = (colx / 2) + Max_speed;
-                    sizf_y = (coly / 2) + Max_speed;
+                    sizf_x = (colx / 2) + 16;
+                    sizf_y = (coly / 2) + 16;
 
                     if (dirf_x <= sizf_x && dirf_y <= sizf_y)
                     {
@@ -300,15 +300,15 @@ namespace Gardener
                 for (int j = 0; j <= speed_cnt + 1; j++)
                 {
                     //左右判定用チップ番号
-                    int patch_tip_x = (int)(x + Max_speed + ((colx / 2) + j) * type);
-                    int patch_tip_y = (int)(y + Max_speed + (32 * i) - (coly / 4));
+                    int patch_tip_x = (int)(x + 16 + ((colx / 2) + j) * type);
+                    int patch_tip_y = (int)(y + 16 + (32 * i) - (coly / 4));
                     tip_x = patch_tip_x / 32;
                     tip_y = patch_tip_y / 32;
 
                     //下判定
                     if (i == coly / 32 - 1)
                     {
-                        tip_y = (int)(y + Max_speed + (32 * i) - (coly / 4) - 8) / 32;
+                        tip_y = (int)(y + 16 + (32 * i) - (coly / 4) - 8) / 32;
                     }
 
                     //負の座標補正
@@ -344,8 +344,8 @@ namespace Gardener
                         //壁めり込みよけ
                         dirf_x = Math.Abs(x - (tip_x * 32));
                         dirf_y = Math.Abs(y - (tip_y * 32));
-                        sizf_x = (colx / 2) + Max_speed;
-                        sizf_y = (coly / 2) + Max_speed;
+                        sizf_x = (colx / 2) + 16;
+                        sizf_y = (coly / 2) + 16;
                         C_write("obj_x:" + x + " check_x:" + tip_x + "\n");
                         C_write(" direct_x:" + dirf_x + " size_x:" + sizf_x + "\n");
                         if (dirf_x <= sizf_x && dirf_y <= sizf_y && chip == 1)
@@ -438,9 +438,9 @@ namespace Gardener
             int tip_x, tip_y;
             int chip;
 
-            // Tile at the body centre, offset by Max_speed as in the collision passes.
-            tip_x = (int)((obj.x[num] + Max_speed) / 32);
-            tip_y = (int)((obj.y[num] + Max_speed) / 32);
+            // Tile at the body centre, offset by half a tile as in the collision passes.
+            tip_x = (int)((obj.x[num] + 16) / 32);
+            tip_y = (int)((obj.y[num] + 16) / 32);
 
             //マップチップ取得
             if (tip_x >= 0 && tip_y >= 0 && tip_x < stage_width)
@@ -499,7 +499,7 @@ namespace Gardener
                 obj.in_water[num] = false;
             }
 
-            tip_x = (int)((obj.x[num] + Max_speed) / 32);
+            tip_x = (int)((obj.x[num] + 16) / 32);
             tip_y = (int)((obj.y[num]) / 32);
             // The unlock check looks one tile ahead in the facing direction.
             tip_x += obj.direct[num];
@@ -528,7 +528,7 @@ namespace Gardener
                 Action_unlock_replace(chip, tip_x, tip_y);
             }
 
-            tip_x = (int)((obj.x[num] + Max_speed) / 32);
+            tip_x = (int)((obj.x[num] + 16) / 32);
             // Probes the tile 48 pixels below y, under the feet.
             tip_y = (int)((obj.y[num] + 32 + 16) / 32);
 
@@ -1232,8 +1232,8 @@ namespace Gardener
         /// <returns>成功ならtrue</returns>
         private bool Action_gimic_take(int i)
         {
-            double brx = Max_speed * 2;
-            double bry = Max_speed * 2;
+            double brx = 32;
+            double bry = 32;
             bool detect = false;
 
             if (obj.exist[i] == false)
@@ -1254,8 +1254,8 @@ namespace Gardener
                     continue;
 
                 // プレイヤーの位置
-                double px = obj.x[i] + obj.direct[i] * Max_speed;
-                double py = obj.y[i] + Max_speed;
+                double px = obj.x[i] + obj.direct[i] * 16;
+                double py = obj.y[i] + 16;
                 // 対象の位置
                 double tx = obj.x[j];
                 double ty = obj.y[j];

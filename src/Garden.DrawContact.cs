@@ -155,10 +155,10 @@ namespace Gardener
             int vg;
             int now_tile;
 
-            // The tile the player is about to enter, padded by Max_speed, with a quarter of the
+            // The tile the player is about to enter, padded by half a tile, with a quarter of the
             // height added below; it is used only for the debug highlight.
-            hg = (int)(obj.x[current_player] + Max_speed);
-            vg = (int)(obj.y[current_player] + Max_speed + obj.col_y[current_player] / 4);
+            hg = (int)(obj.x[current_player] + 16);
+            vg = (int)(obj.y[current_player] + 16 + obj.col_y[current_player] / 4);
 
             hg = hg / 32;
             vg = vg / 32;

@@ -716,7 +716,7 @@ namespace Gardener
             }
 
             // エリア図形の表示
-            x = window_y;
+            x = 480;
             y = 360;
             if (!area_ura)
             {
@@ -1269,7 +1269,7 @@ namespace Gardener
             DX.DrawRotaGraph(320, 240, 1.0, 0.0, graf_data.background[bg_id], 1);
 
             // 黒窓
-            DX.DrawBox(0, 0, window_x, stage_max, DX.GetColor(0, 0, 0), 1);
+            DX.DrawBox(0, 0, window_x, 64, DX.GetColor(0, 0, 0), 1);
 
             // ステージサークル描画(playable個数描画)
             // 0にあるなら、黒窓を超える
@@ -1317,9 +1317,9 @@ namespace Gardener
                     // the row of circles scrolls.
                     if (num - stage_ini[area_cursor] == stage_cursor)
                     {
-                        DX.DrawRotaGraph(x2, y - stage_max, 1.0, 0.0, pl_data.handle[graph, divide_graf], 1, direct);
+                        DX.DrawRotaGraph(x2, y - 64, 1.0, 0.0, pl_data.handle[graph, divide_graf], 1, direct);
                         // キャラクター趣向による絶対描画
-                        DX.DrawRotaGraph(x2 + obj.fase_x[current_player] * -direct, y - stage_max + obj.fase_y[current_player], 1.0, 0.0,
+                        DX.DrawRotaGraph(x2 + obj.fase_x[current_player] * -direct, y - 64 + obj.fase_y[current_player], 1.0, 0.0,
                                 pl_data.fase_handle[graph, obj.f_handle[current_player]], 1, direct);
                     }
                 }
@@ -1342,13 +1342,13 @@ namespace Gardener
                 // Stages without a number name show the cursor, which starts at 0.
                 moji = "\\c[1]stage " + stage_cursor + " " + st_data.stage_name[num];
             }
-            Draw_string(moji, stage_max, 8, moji.Length);
+            Draw_string(moji, 64, 8, moji.Length);
 
             // みんなの記録
             if (st_data.stage_recode[num])
             {
                 int xx = 384;
-                int yy = stage_max;
+                int yy = 64;
                 DX.DrawRotaGraph(xx + 118, yy + 56, 1.0, 0.0, system.recode_window, 1, 0);
                 for (int i = 0; i < 4; ++i)
                 {

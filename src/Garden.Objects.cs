@@ -231,9 +231,9 @@ namespace Gardener {
             int tile_type = 0;
 
             for (int i = 0; i < 2; i++) {
-                // Samples the tile Max_speed pixels ahead, at the top-quarter and bottom-quarter
+                // Samples the tile 16 pixels ahead, at the top-quarter and bottom-quarter
                 // heights of the 32-pixel cell (offsets 16 and 48 for i = 0 and 1).
-                tx = (int)((obj.x[num] + Max_speed) / 32);
+                tx = (int)((obj.x[num] + 16) / 32);
                 ty = (int)((obj.y[num] + (32 * (i * 2 + 1) / 2)) / 32);
 
                 if (tx >= 0 && ty >= 0 && tx < stage_width && ty < stage_height) {
@@ -261,7 +261,7 @@ namespace Gardener {
                 } else {
                     wx = 1;
                 }
-                efa = Action_effect_appear(num, "scrach.png", 0, obj.x[num] - Max_speed * wx, obj.y[num] + Max_speed, 0, 0, obj.direct[num]);
+                efa = Action_effect_appear(num, "scrach.png", 0, obj.x[num] - 16 * wx, obj.y[num] + 16, 0, 0, obj.direct[num]);
                 ef.blender[efa] = 1;
                 ef.blend_pal[efa] = 128;
             }

@@ -583,7 +583,7 @@ namespace Gardener
             }
             //キャラ表示
             DX.SetDrawBright(255, 255, 255);
-            cx = stage_max;
+            cx = 64;
             cy = 416;
             DX.DrawRotaGraph(cx, cy, 1, 0, pl_data.handle[gobj_num, divide_graf], 1);
             DX.DrawRotaGraph(cx + obj.fase_x[current_player], cy + obj.fase_y[current_player], 1, 0, pl_data.fase_handle[gobj_num, obj.f_handle[current_player]], 1);
@@ -849,8 +849,8 @@ namespace Gardener
         {
             // The previous frame's combined keyboard and pad state is kept so that trigger can
             // detect fresh presses.
-            byte[] before = new byte[object_max];
-            for (int k = 0; k < object_max; k++)
+            byte[] before = new byte[hitkey.Length];
+            for (int k = 0; k < hitkey.Length; k++)
             {
                 before[k] = hitkey[k];
             }
@@ -885,7 +885,7 @@ namespace Gardener
             }
 
             //押した瞬間だけ
-            for (int k = 0; k < object_max; k++)
+            for (int k = 0; k < hitkey.Length; k++)
             {
                 trigger[k] = 0;
                 if (hitkey[k] == 1 && before[k] == 0)

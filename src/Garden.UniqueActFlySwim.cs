@@ -80,8 +80,8 @@ namespace Gardener
                         ef.blend_pal[ef_num_1] = 255;
                         ef.animanual[ef_num_1] = true;
                         // The hit element is tied to effect ef_num_1, so it follows the flying
-                        // ball, and it lives Fontsize frames.
-                        int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 32, 32, Fontsize);
+                        // ball, and it lives 16 frames.
+                        int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 32, 32, 16);
                         hit.el_vx[el_num] = 10 * obj.direct[num];
                         hit.el_vy[el_num] = 5;
                         Action_se_stop("charge_bullet.wav");
@@ -110,7 +110,7 @@ namespace Gardener
                         ef.blend_pal[ef_num_1] = 192;
                         ef.aniloop[ef_num_1] = true;
                         ef.loop_max[ef_num_1] = 10;
-                        int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 64, 64, Fontsize);
+                        int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 64, 64, 16);
                         hit.el_vx[el_num] = 10 * obj.direct[num];
                         hit.el_vy[el_num] = -5;
                         hit.power[el_num] = 4;
@@ -142,9 +142,9 @@ namespace Gardener
             }
             else if (obj.stat[num] == 27)
             {
-                // Stat 27 only holds the character still until move_count reaches Fontsize, then
+                // Stat 27 only holds the character still until move_count reaches 16, then
                 // returns to stat 0.
-                if (obj.move_count[num] >= Fontsize)
+                if (obj.move_count[num] >= 16)
                 {
                     obj.stat[num] = 0;
                     obj.move_count[num] = 0;
@@ -242,8 +242,8 @@ namespace Gardener
                     ef.blender[ef_num_1] = 1;
                     ef.blend_pal[ef_num_1] = 255;
                     // The blast at step 16 is set where the steered ball has got to; it is the
-                    // widest hit here (80 by 80) and lasts Fontsize / 2 frames.
-                    int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 80, 80, Fontsize / 2);
+                    // widest hit here (80 by 80) and lasts 8 frames.
+                    int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 80, 80, 8);
                     hit.el_vx[el_num] = 10 * obj.direct[num];
                     hit.el_vy[el_num] = -5;
                     hit.power[el_num] = 4;
@@ -547,13 +547,13 @@ namespace Gardener
                 }
 
                 // Step 5 lifts the character with vy -16 and sets a tall 48 by 128 hit offset by
-                // Max_speed, lasting 18 frames.
+                // 16 px, lasting 18 frames.
                 if (obj.move_count[num] == 5)
                 {
                     obj.vx[num] = obj.direct[num]*2;
                     obj.vy[num] = -16;
 
-                    double stand_point = Max_speed;
+                    double stand_point = 16;
                     int time_limit = 18;
 
                     //ヒットエレメント生成
@@ -569,7 +569,7 @@ namespace Gardener
                     // gravity is still off.
                     obj.vy[num] = 0;
 
-                    double stand_point = Max_speed;
+                    double stand_point = 16;
 
                     int ef_num_1 = Action_effect_appear(num, "slash_2.png", 0, obj.x[num] +stand_point*obj.direct[num], obj.y[num], 0, 0, obj.direct[num]);
                     ef.follow[ef_num_1] = true;
@@ -1019,7 +1019,7 @@ namespace Gardener
                         ef.blend_pal[ef_num_1] = 255;
                         ef.animanual[ef_num_1] = true;
 
-                        int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 32, 32, Fontsize);
+                        int el_num = Action_hit_appear(obj.element[num], ef_num_1, (int)Elements_name.Effect, 0, 0, 32, 32, 16);
                         hit.el_vx[el_num] = 10 * obj.direct[num];
                         hit.el_vy[el_num] = 5;
 

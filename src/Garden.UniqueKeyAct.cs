@@ -51,7 +51,7 @@ namespace Gardener
 					} else//二段目エフェクト
 					{
 						//エフェクト
-						int add_ef=Action_effect_appear(num,"air_jump.png",0,obj.x[num],obj.y[num]+Max_speed*1.5,0,0,obj.direct[num]);
+						int add_ef=Action_effect_appear(num,"air_jump.png",0,obj.x[num],obj.y[num]+24,0,0,obj.direct[num]);
 						// The air-jump puff stays where it was spawned instead of following the
 						// player.
 						ef.follow[add_ef]=false;
@@ -275,8 +275,8 @@ namespace Gardener
 			{
 				// Magnet float: scans the map column from the player upward for a tile of type 16
 				// or 15. Each type works only while its material count is positive.
-				int x = (int)((obj.x[num]+Max_speed)/32);
-				int _y = (int)((obj.y[num]+Max_speed)/32);
+				int x = (int)((obj.x[num]+16)/32);
+				int _y = (int)((obj.y[num]+16)/32);
 				int tile;
 				
 				for (int y=_y;y >0;y--) { 
@@ -290,7 +290,7 @@ namespace Gardener
                         if (obj.child_ef[num] == -1) { 
 					        obj.child_ef[num] = Action_effect_appear(num, "magnethand.png", 0, obj.x[num], obj.y[num], 0, 0, obj.direct[num]);
 					        ef.follow[obj.child_ef[num]] = true;
-					        ef.follow_x[obj.child_ef[num]] = Max_speed;
+					        ef.follow_x[obj.child_ef[num]] = 16;
 					        ef.follow_y[obj.child_ef[num]] = -32;
 					        ef.blender[obj.child_ef[num]] = 1;
 					        ef.blend_pal[obj.child_ef[num]] = 192;
@@ -307,7 +307,7 @@ namespace Gardener
 						if (obj.child_ef[num]==-1) {
 							obj.child_ef[num] = Action_effect_appear(num, "magnethand.png", 0, obj.x[num], obj.y[num], 0, 0, obj.direct[num]);
 							ef.follow[obj.child_ef[num]] = true;
-							ef.follow_x[obj.child_ef[num]] = Max_speed;
+							ef.follow_x[obj.child_ef[num]] = 16;
 							ef.follow_y[obj.child_ef[num]] = -32;
 							ef.blender[obj.child_ef[num]] = 1;
 							ef.blend_pal[obj.child_ef[num]] = 192;
@@ -379,17 +379,17 @@ namespace Gardener
                 {
 					obj.vx[num] = obj.direct[num];
                     obj.vy[num] = -16.0;
-					var s = Action_hit_appear(obj.element[num],num,obj.element[num],24,Max_speed,48,128,17);//24 16
+					var s = Action_hit_appear(obj.element[num],num,obj.element[num],24,16,48,128,17);//24 16
 					hit.el_vx[s] = 10.0 * obj.direct[num];
 					hit.el_vy[s] = -10.0;
 					hit.power[s] = 3;
                 }
 				if(obj.move_count[num]==15){
 					obj.vy[num] = 0;
-					add_ef = Action_effect_appear(num,"slash_2.png",0,obj.x[num]+Max_speed*obj.direct[num],obj.y[num],0,0,obj.direct[num]);
+					add_ef = Action_effect_appear(num,"slash_2.png",0,obj.x[num]+16*obj.direct[num],obj.y[num],0,0,obj.direct[num]);
 					
 					ef.follow[add_ef]=true;
-					ef.follow_y[add_ef]=Max_speed;
+					ef.follow_y[add_ef]=16;
 					
 					ef.blender[add_ef]=1;
 					ef.blend_pal[add_ef]=192;
@@ -432,7 +432,7 @@ namespace Gardener
 					obj.vy[num]=0;
                 	obj.vx[num]=0;
 
-                    add_ef = Action_effect_appear(num,"slash_3.png",0,obj.x[num]+Max_speed*obj.direct[num],obj.y[num]+Max_speed,obj.direct[num]*24      ,0,obj.direct[num]);
+                    add_ef = Action_effect_appear(num,"slash_3.png",0,obj.x[num]+16*obj.direct[num],obj.y[num]+16,obj.direct[num]*24      ,0,obj.direct[num]);
                     obj.child_ef[num]=add_ef;
                     ef.blender[add_ef]=1;
                     ef.blend_pal[add_ef]=192;
@@ -451,7 +451,7 @@ namespace Gardener
                 {
 					int orbit=obj.child_ef[num];
 					
-					add_ef = Action_effect_appear(num,"wave.png",0,ef.x[orbit]-Max_speed*ef.direct[orbit],ef.y[orbit]-Max_speed,0,0,ef.direct[orbit]);
+					add_ef = Action_effect_appear(num,"wave.png",0,ef.x[orbit]-16*ef.direct[orbit],ef.y[orbit]-16,0,0,ef.direct[orbit]);
 					
 					
 					ef.blender[add_ef]=1;
@@ -637,7 +637,7 @@ namespace Gardener
 					//エフェクト
 					var add_ef = Action_effect_appear(num,"spring_eff.png",0,obj.x[num]+32*obj.direct[num],obj.y[num],0,0,obj.direct[num]);
 					ef.follow[add_ef]=true;
-					ef.follow_x[add_ef]=Max_speed;
+					ef.follow_x[add_ef]=16;
 					ef.follow_y[add_ef]=-16;
 					//hit
 					var s=Action_hit_appear(obj.element[num],num,obj.element[num],0.0,-32.0,80,80,3);
@@ -813,7 +813,7 @@ namespace Gardener
 					Action_se_player("swing.wav");
 				}
 				if(obj.move_count[num]==5){
-					var _s=Action_hit_appear(obj.element[num],num,obj.element[num],Max_speed,48,64,48,2);
+					var _s=Action_hit_appear(obj.element[num],num,obj.element[num],16,48,64,48,2);
 					hit.el_vx[_s] = 20.0 * obj.direct[num];
 					hit.el_vy[_s] = 10.0;
 					hit.power[_s] = 1;
@@ -828,7 +828,7 @@ namespace Gardener
 				ef.blend_pal[add_ef]=192;
 				}
 				if(obj.move_count[num]==7){
-					var _s=Action_hit_appear(obj.element[num],num,obj.element[num],48,Max_speed,48,64,2);
+					var _s=Action_hit_appear(obj.element[num],num,obj.element[num],48,16,48,64,2);
 					hit.el_vx[_s] = 10.0 * obj.direct[num];
 					hit.el_vy[_s] = -30.0;
 					hit.power[_s] = 1;
@@ -870,7 +870,7 @@ namespace Gardener
 				ef.blend_pal[add_ef]=192;
 				}
 				if(obj.move_count[num]==15){
-					var _s=Action_hit_appear(obj.element[num],num,obj.element[num],Max_speed,48,64,48,2);
+					var _s=Action_hit_appear(obj.element[num],num,obj.element[num],16,48,64,48,2);
 					hit.el_vx[_s] = -20.0 * obj.direct[num];
 					hit.el_vy[_s] = -10.0;
 					hit.power[_s] = 1;
@@ -900,7 +900,7 @@ namespace Gardener
 				// From frame 19 on, a hit area rides the latest afterimage every frame until
 				// landing.
 				if(obj.move_count[num]>=19){
-					var _s=Action_hit_appear(obj.element[num],add_ef,(int)Elements_name.Effect,0,Max_speed,48,64,2);
+					var _s=Action_hit_appear(obj.element[num],add_ef,(int)Elements_name.Effect,0,16,48,64,2);
 					hit.el_vx[_s] = -10.0 * obj.direct[num];
 					hit.el_vy[_s] = 30.0;
 					hit.power[_s] = 1;

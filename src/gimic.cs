@@ -329,8 +329,8 @@ namespace Gardener
 						}
 						// The results of these two Math calls are thrown away, so the rider's x
 						// does not change here.
-						Math.Min(obj.x[num_obj], obj.x[num_gim] + Max_speed);
-						Math.Max(obj.x[num_obj], obj.x[num_gim] - Max_speed);
+						Math.Min(obj.x[num_obj], obj.x[num_gim] + 16);
+						Math.Max(obj.x[num_obj], obj.x[num_gim] - 16);
 						obj.y[num_obj] = obj.y[num_gim] - 56;
 						obj.handle[num_gim] = 0;
 					}
