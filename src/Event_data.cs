@@ -55,13 +55,13 @@ namespace Gardener {
         public bool event_load(string area_name , string file_name)
         {
             string[,] database = new string[database_max , 64];
-            string areaname = "data/stage/" + area_name + "/stage_" + file_name + ".txt";
+            string file_path = "data/stage/" + area_name + "/stage_" + file_name + ".txt";
 
             // A size of -1 means the file is missing; the method then returns false.
-            long filecheck = DX.FileRead_size(areaname);
+            long filecheck = DX.FileRead_size(file_path);
             if (filecheck == -1) return false;
 
-            database = Database.Load_sclipt(areaname);
+            database = Database.Load_sclipt(file_path);
             line = 0;
             strings = new string[database_max, 64];
             int i = 0;
@@ -91,12 +91,12 @@ namespace Gardener {
         public bool event_objdata_set(string area_name , string file_name)
         {
             string[,] database = new string[database_max, 64];
-            string areaname = "data/stage/" + area_name + "/stage_" + file_name + ".txt";
+            string file_path = "data/stage/" + area_name + "/stage_" + file_name + ".txt";
 
-            long filecheck = DX.FileRead_size(areaname);
+            long filecheck = DX.FileRead_size(file_path);
             if (filecheck == -1) return false;
 
-            database = Database.Load_sclipt(areaname);
+            database = Database.Load_sclipt(file_path);
             string[] order = new string[database_max];
             chara_id = 0; chara_gnum = 0;
             x = 0; y = 0; fukidashi = true; key_type = 0;

@@ -276,8 +276,8 @@ namespace Gardener
             for (int e = 0; e < 64; e++)
             {
                 if (!ev_data.event_objdata_set(area, stage_id + "/" + stage_room + "_" + e)) continue;
-                int g = ev_data.chara_id;
-                int num = Action_event_spawn(g, ev_data.x * 32, ev_data.y * 32 - pl_data.div_y[g] / 4, pl_data.div_x[g], pl_data.div_y[g], e);
+                int chara = ev_data.chara_id;
+                int num = Action_event_spawn(chara, ev_data.x * 32, ev_data.y * 32 - pl_data.div_y[chara] / 4, pl_data.div_x[chara], pl_data.div_y[chara], e);
                 obj.trigger_key[num] = ev_data.key_type;
                 obj.fukidashi_pop[num] = ev_data.fukidashi;
                 obj.illust[num] = ev_data.illust;

@@ -49,7 +49,7 @@ namespace Gardener
             // of vy = 9.7 checks j = 0..10 and cannot tunnel through a 32-pixel tile in one frame.
             int speed_cnt = Math.Abs((int)vy);
 
-            bool y_jump = false;        //脱出条件
+            bool y_exit = false;        //脱出条件
             // Columns run from -(n-1) to n-1 where n = colx/32; a 64-wide body gives i = -1..1,
             // three columns around the centre. A body narrower than 32 gives n = 0 and the loop
             // never runs.
@@ -175,13 +175,13 @@ namespace Gardener
 
                         // The first hit ends both loops; only one vertical correction is applied
                         // per call.
-                        y_jump = true;
+                        y_exit = true;
 
                         //脱出
                         break;
                     }
                 }
-                if (y_jump)
+                if (y_exit)
                 {
                     break;
                 }
@@ -189,7 +189,7 @@ namespace Gardener
 
             // type is reused for the horizontal passes with the sign of vx.
             type = 1;
-            bool x_jump = false;        //脱出条件
+            bool x_exit = false;        //脱出条件
             if (vx < 0) type = -1;      //移動タイプ左
 
             //斜面判定
@@ -362,12 +362,12 @@ namespace Gardener
                                 cor_val[7] = 2;
                             }
                             vx = 0.0;
-                            x_jump = true;      //左右判定脱出
+                            x_exit = true;      //左右判定脱出
                             break;
                         }
-                        // x_jump is set only just before the break above, so this leaves only the
+                        // x_exit is set only just before the break above, so this leaves only the
                         // inner loop; the outer row loop keeps probing after a wall hit.
-                        if (x_jump)
+                        if (x_exit)
                         {
                             break;
                         }
@@ -593,7 +593,7 @@ namespace Gardener
         {
             double spd_sc = 1;
             double vx_spd = 0.0;
-            int tip_id_inv = 0;
+            int hit_id = 0;
             int ret;
 
             //固有行動
@@ -626,7 +626,7 @@ namespace Gardener
                 return;
 
             //取る
-            ret = Action_take(num, ref tip_id_inv);
+            ret = Action_take(num, ref hit_id);
             if (ret == -1) return;
 
             //落下開始
@@ -1097,7 +1097,7 @@ namespace Gardener
         private bool Action_craft_chcecker(int id)
         {
             bool result = true;
-            int q;
+            int material_id;
             for (int i = 0; i < 8; i++)
             {
                 // Length of a 2D array is its total element count, so this never stops the loop
@@ -1107,13 +1107,13 @@ namespace Gardener
                     break;
                 }
 
-                q = mt_data.craft_material[id, i];
-                if (q == 0)
+                material_id = mt_data.craft_material[id, i];
+                if (material_id == 0)
                 {
                     break;
                 }
 
-                if (mt_data.craft_matnum[id, i] > mat.material_num[q])
+                if (mt_data.craft_matnum[id, i] > mat.material_num[material_id])
                 {
                     result = false;
                     break;
@@ -1129,16 +1129,16 @@ namespace Gardener
         /// <param name="id">素材マテリアルID</param>
         private void Action_craft_consapt(int id)
         {
-            int q;
+            int material_id;
             for (int i = 0; i < 8; i++)
             {
-                q = mt_data.craft_material[id, i];
-                if (q == 0)
+                material_id = mt_data.craft_material[id, i];
+                if (material_id == 0)
                 {
                     break;
                 }
 
-                mat.material_num[q] -= mt_data.craft_matnum[id, i];
+                mat.material_num[material_id] -= mt_data.craft_matnum[id, i];
             }
         }
 

@@ -7,11 +7,11 @@ namespace Gardener
     partial class Garden
     {
         /// <summary>
-        /// Shows up to four required materials for the recipe at craft_cursor in a row of 32 px
+        /// Shows up to four required materials for the recipe recipe_id in a row of 32 px
         /// slots under the current player. The first pass draws the frames and icons, the second
         /// the counts.
         /// </summary>
-        private void Action_material_quest(int craft_cursor)//素材要求画像表示・数表示
+        private void Action_material_quest(int recipe_id)//素材要求画像表示・数表示
         {
             int draw_x;
             int draw_y;
@@ -21,7 +21,7 @@ namespace Gardener
 
             int material_id;
             string matnum;
-            string red = "";
+            string shortage_color = "";
 
             for (int cnt = 0; cnt < 4; cnt++)//画像表示
             {
@@ -46,7 +46,7 @@ namespace Gardener
 
                 DX.DrawRotaGraph(draw_x, draw_y, 1, 0, system.mat_window[pallet], 1);
 
-                material_id = mt_data.craft_material[craft_cursor, cnt];
+                material_id = mt_data.craft_material[recipe_id, cnt];
 
                 // An id below 1 marks an empty slot: its frame is still drawn, but its icon and
                 // count are not.
@@ -57,7 +57,7 @@ namespace Gardener
 
                 DX.DrawRotaGraph(draw_x, draw_y, 1, 0, mt_data.handle[material_id, 0], 1);
 
-                matnum = System.Convert.ToString(mt_data.craft_matnum[craft_cursor, cnt]);
+                matnum = System.Convert.ToString(mt_data.craft_matnum[recipe_id, cnt]);
                 Draw_string(matnum, draw_x + 8, draw_y - 8, matnum.Length);
 
             }
@@ -69,24 +69,24 @@ namespace Gardener
 
                 // This pass stops at the first slot whose required count is below 1, so no slot
                 // after it gets a count here.
-                if (mt_data.craft_matnum[craft_cursor, cnt] < 1)
+                if (mt_data.craft_matnum[recipe_id, cnt] < 1)
                 {
                     break;
                 }
 
-                material_id = mt_data.craft_material[craft_cursor, cnt];
+                material_id = mt_data.craft_material[recipe_id, cnt];
 
-                red = "";
+                shortage_color = "";
 
                 // When the stock in mat.material_num is below the requirement, the count is
                 // prefixed with \c[4]. The prefix is part of matnum, so it is included in the
                 // length passed to Draw_string.
-                if (mt_data.craft_matnum[craft_cursor, cnt] > mat.material_num[material_id])
+                if (mt_data.craft_matnum[recipe_id, cnt] > mat.material_num[material_id])
                 {
-                    red = @"\c[4]";
+                    shortage_color = @"\c[4]";
                 }
 
-                matnum = red + System.Convert.ToString(mt_data.craft_matnum[craft_cursor, cnt]);
+                matnum = shortage_color + System.Convert.ToString(mt_data.craft_matnum[recipe_id, cnt]);
                 Draw_string(matnum, draw_x + 8, draw_y - 8, matnum.Length);
             }
         }
@@ -153,7 +153,7 @@ namespace Gardener
 
             int hg;
             int vg;
-            int now_tile;
+            int col_type;
 
             // The tile the player is about to enter, padded by half a tile, with a quarter of the
             // height added below; it is used only for the debug highlight.
@@ -193,16 +193,16 @@ namespace Gardener
                         tile_identify = st_data.stage_chip_id[type_num];
 
                         gid = stage_chip[layer, h, v] - st_data.tile_firstgid[type_num];
-                        now_tile = st_data.collide_option[tile_identify, gid + 1];
+                        col_type = st_data.collide_option[tile_identify, gid + 1];
 
                         // Tiles whose collide option is 7 are drawn at half alpha. The blend mode
                         // is restored right after, so later tiles stay opaque.
-                        if (now_tile == 7) DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 128);
+                        if (col_type == 7) DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 128);
 
                         //map描画
                         DX.DrawRotaGraph(draw_x, draw_y, 1, 0, graf_data.mapchip[tile_identify, gid], 1);
 
-                        if (now_tile == 7) DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 256);
+                        if (col_type == 7) DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 256);
 
                         if (debug)
                         {
@@ -478,21 +478,21 @@ namespace Gardener
 
                 double bar_size_x = 200; double bar_size_y = 20;
 
+                int red;
                 int green;
-                int blue;
-                int red = 64;
+                int blue = 64;
 
 
                 // The bar is 200 px wide and drawn one column at a time from its right edge
-                // leftwards. Across it, green goes from 244 down to 20 and blue from 160 up to
+                // leftwards. Across it, red goes from 244 down to 20 and green from 160 up to
                 // 224.
                 double persent = (double)obj.hp[boss_num] / (double)en_data.hp[obj.id[boss_num]];
                 int now_area = (int)(persent * bar_size_x);
                 for (int i = 0; i < bar_size_x; i++)
                 {
                     persent = i / bar_size_x;
-                    green = 244 - (int)(persent * 224.0);
-                    blue = 160 + (int)(persent * 64.0);
+                    red = 244 - (int)(persent * 224.0);
+                    green = 160 + (int)(persent * 64.0);
 
                     // From the column matching the remaining health fraction onward, columns are
                     // drawn at alpha 96, so health shows as the solid part on the right. At 50 of
@@ -504,7 +504,7 @@ namespace Gardener
                     }
 
                     X2 = (int)bar_size_x - i;
-                    DX.DrawBox(X + X2, Y + 1, X + X2 + 1, Y + (int)bar_size_y - 1, DX.GetColor(green, blue, red), 1);
+                    DX.DrawBox(X + X2, Y + 1, X + X2 + 1, Y + (int)bar_size_y - 1, DX.GetColor(red, green, blue), 1);
 
                 }
 
@@ -527,17 +527,17 @@ namespace Gardener
 
             int count = 0;
 
-            string mat = "";
+            string count_text = "";
             for (int i = 0; i < 256; i++)
             {
-                if (this.mat.material_num[i] < 1)
+                if (mat.material_num[i] < 1)
                 {
                     continue;
                 }
 
                 DX.DrawRotaGraph(draw_x + count * 64, draw_y, 1, 0, mt_data.handle[i, 0], 1);
-                mat = "x" + System.Convert.ToString(this.mat.material_num[i]);
-                Draw_string(mat, draw_x + count * 64, draw_y, mat.Length);
+                count_text = "x" + System.Convert.ToString(mat.material_num[i]);
+                Draw_string(count_text, draw_x + count * 64, draw_y, count_text.Length);
 
                 count++;
 

@@ -192,8 +192,8 @@ namespace Gardener
             if (obj.dmgcnt[num] == 15 && obj.element[num] == (int)Elements_name.Enemy)
             {
                 Action_se_player("parn.wav");
-                int check = Action_effect_appear(num, "bomb_1.png", 0, obj.x[num], obj.y[num], 0, 0, obj.direct[num]);
-                ef.follow[check] = false;
+                int efa = Action_effect_appear(num, "bomb_1.png", 0, obj.x[num], obj.y[num], 0, 0, obj.direct[num]);
+                ef.follow[efa] = false;
 
                 // 落とし物のギミック
                 int drop = en_data.gimic_drop[obj.id[num]];

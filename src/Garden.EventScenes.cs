@@ -257,7 +257,7 @@ namespace Gardener
                             pict.moving[em] = true;													// 移動中
                             pict.move_count[em] = 0;													// 画素移動カウンタ
                             pict.move_endf[em] = Convert.ToInt16(ev_data.param[i, 4]);				// 移動にかかるフレーム数
-                            int los = pict.move_endf[em];
+                            int move_frames = pict.move_endf[em];
                             pict.move_type[em] = ev_data.param[i, 1];									// 移動関数の名前
                             // The difference is start minus target, so t_x is positive when the
                             // picture moves left.
@@ -267,11 +267,11 @@ namespace Gardener
                             // These values give a movement that starts at speed 2d/T and slows at
                             // a constant 2d/T² to stop at frame T, so the whole distance d is
                             // covered. For example, d=100 and T=10 give 20 per frame and 2 per
-                            // frame². los*los is computed in int.
-                            pict.move_ivx[em] = 2.0 * (t_x) / (los);					// 初速度
-                            pict.move_ivy[em] = 2.0 * (t_y) / (los);
-                            pict.move_acx[em] = 2.0 * (t_x) / (los * los);   //加速度
-                            pict.move_acy[em] = 2.0 * (t_y) / (los * los);
+                            // frame². move_frames*move_frames is computed in int.
+                            pict.move_ivx[em] = 2.0 * (t_x) / (move_frames);					// 初速度
+                            pict.move_ivy[em] = 2.0 * (t_y) / (move_frames);
+                            pict.move_acx[em] = 2.0 * (t_x) / (move_frames * move_frames);   //加速度
+                            pict.move_acy[em] = 2.0 * (t_y) / (move_frames * move_frames);
 
                             pict.move_stx[em] = pict.x[em];							// 始点x
                             pict.move_sty[em] = pict.y[em];							// 始点y
@@ -384,9 +384,9 @@ namespace Gardener
                             break;
 
                         case "play_position":
-                            int value = Convert.ToInt32(ev_data.param[i, 0]);
-                            int place = Convert.ToInt32(ev_data.param[i, 1]);
-                            DX.SetCurrentPositionSoundMem(value, bgm_data.handle[place]);
+                            int position = Convert.ToInt32(ev_data.param[i, 0]);
+                            int track = Convert.ToInt32(ev_data.param[i, 1]);
+                            DX.SetCurrentPositionSoundMem(position, bgm_data.handle[track]);
                             break;
 
                         #endregion
@@ -545,10 +545,10 @@ namespace Gardener
             string[] sepa = new string[2];
 
             // equalの場所を調べて...
-            int num = str.IndexOf("==");
-            int len = str.Length - num - 2;
-            sepa[0] = str.Substring(0, num);
-            sepa[1] = str.Substring(num + 2, len);
+            int eq_pos = str.IndexOf("==");
+            int len = str.Length - eq_pos - 2;
+            sepa[0] = str.Substring(0, eq_pos);
+            sepa[1] = str.Substring(eq_pos + 2, len);
 
             for (int i = 0; i < 2; ++i)
             {
@@ -825,7 +825,7 @@ namespace Gardener
         /// </summary>
         void Endroll_initialize()
         {
-            string name = "";
+            string stars = "";
             int recordcount = 0;
             Value_sum = 0;
             endroll_head = 0;
@@ -840,37 +840,37 @@ namespace Gardener
                 {
                     endstage_name[recordcount] = st_data.stage_name[i];
 
-                    name = "";
+                    stars = "";
                     // 評価を保存
                     if (stage_clear[i])
                     {
-                        name += "★";
+                        stars += "★";
                         Value_sum++;
                     }
                     else
                     {
-                        name += "☆";
+                        stars += "☆";
                     }
                     if (recode_direct[i] <= st_data.stage_recdir[i])
                     {
-                        name += "★";
+                        stars += "★";
                         Value_sum++;
                     }
                     else
                     {
-                        name += "☆";
+                        stars += "☆";
                     }
                     if (recode_resource[i] >= st_data.stage_recres[i])
                     {
-                        name += "★";
+                        stars += "★";
                         Value_sum++;
                     }
                     else
                     {
-                        name += "☆";
+                        stars += "☆";
                     }
 
-                    endstage_value[recordcount] = name;
+                    endstage_value[recordcount] = stars;
                     recordcount++;
                 }
             }

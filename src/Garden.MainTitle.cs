@@ -129,11 +129,11 @@ namespace Gardener
             for (int i = 0; i < Database.database_max; i++)
             {
                 if (en_data.grafic_name[i] == null) continue;
-                int g = pl_data.chara_grafic_name(en_data.grafic_name[i]);
-                if (g < 0) continue;
+                int grafic = pl_data.chara_grafic_name(en_data.grafic_name[i]);
+                if (grafic < 0) continue;
                 for (int k = 0; k < en_data.handle.GetLength(1); k++)
                 {
-                    en_data.handle[i, k] = pl_data.handle[g, k];
+                    en_data.handle[i, k] = pl_data.handle[grafic, k];
                 }
             }
 

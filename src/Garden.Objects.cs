@@ -397,11 +397,11 @@ namespace Gardener {
 
         //画面に映っていない時の消去処理
         void Action_flameout_elaser(int num) {
-            double x1 = cam_x - 128;
-            double x11 = cam_x + window_x + 128;
+            double keep_left = cam_x - 128;
+            double keep_right = cam_x + window_x + 128;
 
             // The 128-pixel margin on each side keeps objects just off screen alive.
-            if (obj.x[num] < x1 || obj.x[num] > x11) {
+            if (obj.x[num] < keep_left || obj.x[num] > keep_right) {
                 if (obj.element[num] == (int)Elements_name.Gimic) {
                     // A gimmick with a non-zero respone entry is never removed for being off
                     // screen.
@@ -536,7 +536,7 @@ namespace Gardener {
             int xx, yy;
             // Each frame a window of tile columns from 2 left of the camera to 24 right of it is
             // scanned.
-            int wid = cam_x / 32;
+            int cam_col = cam_x / 32;
 
             //前煽り
             for (int i = 0; i < object_max; i++) {
@@ -547,7 +547,7 @@ namespace Gardener {
             // Columns outside the stage are skipped.
             for (xx = -2; xx < 25; xx++) {
                 for (yy = 0; yy < stage_height; yy++) {
-                    int x = xx + wid;
+                    int x = xx + cam_col;
                     if (x < 0 || x >= stage_width) continue;
 
                     //敵配置

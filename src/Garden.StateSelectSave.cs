@@ -342,10 +342,10 @@ namespace Gardener
         }
 
         //エリアごとの背景を読み込む
-        private int Stage_bg_converter(int area_num)
+        private int Stage_bg_converter(int area_id)
         {
             int handle = 0;
-            switch (area_num)
+            switch (area_id)
             {
                 case 0:
                     handle = graf_data.background_load("grafics.png");

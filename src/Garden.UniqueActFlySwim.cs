@@ -1120,7 +1120,7 @@ namespace Gardener
         private void Action_moveswim(int num)
         {
             int take_result;
-            int take_arg = 0;
+            int hit_id = 0;
             switch (obj.id[num])
             {
                 case 1:
@@ -1132,7 +1132,7 @@ namespace Gardener
             }
 
             // A take result of -1 ends the frame before movement input is read.
-            take_result = Action_take(num, ref take_arg);
+            take_result = Action_take(num, ref hit_id);
             if (take_result == -1) return;
 
             //移動開始

@@ -115,8 +115,8 @@ namespace Gardener
 		}
 
 		/// <summary>
-		/// Per-frame input handler for the second form. The jump here needs solid ground and no
-		/// landing frame. Down+jump slides without the ground check used by the first form.
+		/// Per-frame input handler for character 4. The jump here needs solid ground and no
+		/// landing frame. Down+jump slides without the ground check used by character 3.
 		/// </summary>
 		private void Action_mw_uniquekey_5(int num,double spd)
 		{
@@ -186,7 +186,7 @@ namespace Gardener
 				}
 			}
 
-			// The attack key switches back to form 3 and flags flict.
+			// The attack key switches back to character 3 and flags flict.
 			if (hitkey[DX.KEY_INPUT_C] == 1)//攻撃
 			{
 				Action_player_change(3, num); 
@@ -212,7 +212,7 @@ namespace Gardener
 		}
 
 		/// <summary>
-		/// Per-frame state update for the first form's special states. Returns -1 to stop later
+		/// Per-frame state update for the special states of characters 0 and 2. Returns -1 to stop later
 		/// attack handling for this frame and 0 to let it run.
 		/// </summary>
 		private int Action_mw_uniqueact_1(int num)
@@ -508,8 +508,8 @@ namespace Gardener
 					ef.blend_pal[add_ef]=192;
 				}
 				if(obj.move_count[num]==10){
-					int _power = 16;//16
-					var s = Action_hit_appear(obj.element[num],num,obj.element[num],0.0,0.0,128,96,_power);//128 96
+					int time_limit = 16;//16
+					var s = Action_hit_appear(obj.element[num],num,obj.element[num],0.0,0.0,128,96,time_limit);//128 96
 					hit.el_vx[s] = 10.0 * obj.direct[num];
 					hit.el_vy[s] = -5.0;
 					hit.power[s] = 4;
@@ -538,7 +538,7 @@ namespace Gardener
 		}
 
 		/// <summary>
-		/// Per-frame update for the second form: dash slide, backstep, spring, thrown spring, float
+		/// Per-frame update for character 1: dash slide, backstep, spring, thrown spring, float
 		/// hand, moonsault and dropped projectile.
 		/// </summary>
 		private int Action_mw_uniqueact_2(int num)
@@ -668,11 +668,11 @@ namespace Gardener
 				if(obj.move_count[num]==22){
 				Action_se_player("kick_drum.wav");
 				}
-				// Frame 29 places gimmick 10 in front of the player without collision and ends the
+				// Frame 29 places a spring in front of the player without collision and ends the
 				// move.
 				if(obj.move_count[num]==29){
-					int _n = Action_gimic_set((int)Gimic_name.spring,obj.x[num]+32*obj.direct[num],obj.y[num],32,64);
-					obj.collide[_n]=false;
+					int spring = Action_gimic_set((int)Gimic_name.spring,obj.x[num]+32*obj.direct[num],obj.y[num],32,64);
+					obj.collide[spring]=false;
 					obj.stat[num]=0;
 					obj.move_count[num]=0;
 				}
@@ -703,14 +703,14 @@ namespace Gardener
 					if(Action_gimic_check((int)ef.x[fx],(int)ef.y[fx])>=1){
 						return -1;
 					}
-					var _n=Action_gimic_set((int)Gimic_name.spring,ef.x[fx],ef.y[fx],32,64);
-					var s=Action_hit_appear((int)Elements_name.Gimic,_n,(int)Elements_name.Gimic,0,0,64,64,8);
+					var spring=Action_gimic_set((int)Gimic_name.spring,ef.x[fx],ef.y[fx],32,64);
+					var s=Action_hit_appear((int)Elements_name.Gimic,spring,(int)Elements_name.Gimic,0,0,64,64,8);
 					hit.el_vx[s] = 10.0 * obj.direct[num];
 					hit.el_vy[s] = 0;
 					hit.power[s] = 4;
 					
-					obj.vx[_n]=-3.0*obj.direct[num];
-					obj.collide[_n]=false;
+					obj.vx[spring]=-3.0*obj.direct[num];
+					obj.collide[spring]=false;
 				}
 				if(obj.move_count[num]==30){
 					obj.stat[num]=0;
@@ -922,9 +922,9 @@ namespace Gardener
 			}else if(obj.stat[num]==30){
 				
 				if(obj.move_count[num]==5){
-					int _magma= Action_gimic_set((int)Gimic_name.spring,obj.x[num],obj.y[num]+48,32,64);
-					obj.vy[_magma]=10.0;
-					obj.collide[_magma]=false;
+					int spring= Action_gimic_set((int)Gimic_name.spring,obj.x[num],obj.y[num]+48,32,64);
+					obj.vy[spring]=10.0;
+					obj.collide[spring]=false;
 					Action_se_player("throw.wav");
 				}
 				if(obj.move_count[num]==30){

@@ -52,11 +52,11 @@ namespace Gardener
             gardens.start_initialize();
             DX.SetDrawScreen(DX.DX_SCREEN_BACK); // 裏画面を描画先に
  
-            string appPath = "data/font/HuiFont29.ttf";
+            string font_path = "data/font/HuiFont29.ttf";
 
             // Registers the bundled TTF for this process only, letting it be used by name without
             // installing it; the call returns 0 if it fails.
-            if (AddFontResource(appPath) > 0)
+            if (AddFontResource(font_path) > 0)
             {
                 
             }
@@ -105,7 +105,7 @@ namespace Gardener
             }
 
             // ※アプリケーションを終了する前にフォントを解除しとく
-            RemoveFontResource(appPath);
+            RemoveFontResource(font_path);
 
 
             DX.DxLib_End(); // Dxライブラリ使用の終了処理

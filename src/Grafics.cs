@@ -40,16 +40,16 @@ namespace Gardener
         /// </summary>
         public static int[] Load_grafics(string File_name, string Folder_name, int div_x, int div_y)
         {
-            int graphx, graphy, full_y, by_x, by_y;
+            int graphx, graphy, sheet, by_x, by_y;
             string graph_file;
 
             int[] array = new int[256];
             graph_file = "data/" + Folder_name + File_name;
 
-            full_y = DX.LoadGraph(graph_file);
+            sheet = DX.LoadGraph(graph_file);
 
-            DX.GetGraphSize(full_y, out graphx, out graphy);
-            DX.DeleteGraph(full_y);
+            DX.GetGraphSize(sheet, out graphx, out graphy);
+            DX.DeleteGraph(sheet);
 
             // by_x and by_y are the cell count per row and column, derived from the pixel size: a
             // 256x128 sheet with 32x32 cells gives 8 by 4, so 32 handles.
@@ -74,7 +74,7 @@ namespace Gardener
         {
             int i = 0;
 
-            int graphx, graphy, full_y, by_x, by_y;
+            int graphx, graphy, sheet, by_x, by_y;
             string graph_file;
             int[,] array = new int[256, 256];
 
@@ -83,10 +83,10 @@ namespace Gardener
             {
                 graph_file = "data/" + Folder_name + File_array[i];
 
-                full_y = DX.LoadGraph(graph_file);
+                sheet = DX.LoadGraph(graph_file);
 
-                DX.GetGraphSize(full_y, out graphx, out graphy);
-                DX.DeleteGraph(full_y);
+                DX.GetGraphSize(sheet, out graphx, out graphy);
+                DX.DeleteGraph(sheet);
 
                 by_x = graphx / div_x;
                 by_y = graphy / div_y;
@@ -113,7 +113,7 @@ namespace Gardener
         {
             int i = 0;
 
-            int graphx, graphy, full_y, by_x, by_y;
+            int graphx, graphy, sheet, by_x, by_y;
             string graph_file;
             int[,] array = new int[256,256];
 
@@ -122,10 +122,10 @@ namespace Gardener
             {
                 graph_file = "data/" + Folder_name + File_array[i];
 
-                full_y = DX.LoadGraph(graph_file);
+                sheet = DX.LoadGraph(graph_file);
 
-                DX.GetGraphSize(full_y, out graphx, out graphy);
-                DX.DeleteGraph(full_y);
+                DX.GetGraphSize(sheet, out graphx, out graphy);
+                DX.DeleteGraph(sheet);
 
                 by_x = graphx / div_x[i];
                 by_y = graphy / div_y[i];

@@ -184,10 +184,10 @@ namespace Gardener
 			if (obj.dmgcnt[num] == 15)
 			{
 				Action_se_player("parn.wav");
-				int check = Action_effect_appear(num, "bomb_1.png", 0, obj.x[num], obj.y[num], 0, 0, obj.direct[num]);
+				int efa = Action_effect_appear(num, "bomb_1.png", 0, obj.x[num], obj.y[num], 0, 0, obj.direct[num]);
 				// The explosion is left unattached so it stays behind after Action_deth removes
 				// the gimic.
-				ef.follow[check] = false;
+				ef.follow[efa] = false;
 
 				Action_deth(num);
 			}
@@ -358,7 +358,7 @@ namespace Gardener
 					}
 					if (obj.gimcnt[num_gim] == 10)
 					{
-						obj.handle[num_gim] = (int)Gimic_Direct.back;
+						obj.handle[num_gim] = 0;
 					}
 					if (obj.gimcnt[num_gim] == 12)
 					{
@@ -387,7 +387,7 @@ namespace Gardener
 					}
 					if (obj.gimcnt[num_gim] <= 1)
 					{
-						obj.handle[num_gim] = (int)Gimic_Direct.back;
+						obj.handle[num_gim] = 0;
 						Action_se_player("swing.wav");
 					}
 					if (obj.gimcnt[num_gim] >= 2 && obj.gimcnt[num_gim] <= 6)
@@ -410,7 +410,7 @@ namespace Gardener
 					}
 					if (obj.gimcnt[num_gim] == 5)
 					{
-						obj.handle[num_gim] = (int)Gimic_Direct.back;
+						obj.handle[num_gim] = 0;
 					}
 					if (obj.gimcnt[num_gim] == 6)
 					{
@@ -624,7 +624,7 @@ namespace Gardener
 			obj.y[num] = y;
 			obj.vx[num] = 0;
 			obj.vy[num] = 0;
-			obj.direct[num] = (int)Gimic_Direct.right;
+			obj.direct[num] = (int)Object_Direct.right;
 			obj.id[num] = id;
 			obj.col_x[num] = _colx;
 			obj.col_y[num] = _coly;

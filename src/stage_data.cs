@@ -141,16 +141,16 @@ namespace Gardener
             }
             DX.FileRead_close(fileNo);
 
-            XmlDocument XmlDocument_1 = new XmlDocument();
-            XmlDocument_1.XmlResolver = null;
+            XmlDocument xmlDocument = new XmlDocument();
+            xmlDocument.XmlResolver = null;
 
-            XmlDocument_1.LoadXml(tmp_str);
+            xmlDocument.LoadXml(tmp_str);
 
             // The document is saved to memory and read back with XmlTextReader, so node order and
             // IsEmptyElement reflect the parsed document rather than the raw text.
             MemoryStream memoryStream = new MemoryStream();
 
-            XmlDocument_1.Save(memoryStream);
+            xmlDocument.Save(memoryStream);
 
             memoryStream.Seek(0, SeekOrigin.Begin);
 
@@ -585,16 +585,16 @@ namespace Gardener
         /// </summary>
         public int Soundeffect_replace(string _name)
         {
-            int _handle = -1;
+            int index = -1;
             for (int i = 0; i < database_max; i++)
             {
                 if (_name == name[i])
                 {
-                    _handle = i;
+                    index = i;
                     break;
                 }
             }
-            return _handle;
+            return index;
         }
     }
     class Backgroundmusic_data : Database
