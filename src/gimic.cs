@@ -633,7 +633,7 @@ namespace Gardener
 			obj.collide[num] = true;
 			obj.function[num] = false;
 			obj.func_num[num] = -1;
-			// Materials are always created invincible, and nothing in the code shown clears this.
+			// Materials are always created invincible.
 			obj.invinsible[num] = true;
 			return num;
 		}

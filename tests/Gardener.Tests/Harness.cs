@@ -124,7 +124,6 @@ namespace Gardener.Tests
 
         public T Get<T>(string name) => (T)Field(name).GetValue(G);
         public void Set(string name, object value) => Field(name).SetValue(G, value);
-        public T Call<T>(string name, params object[] args) => (T)Method(name).Invoke(G, args);
         public void Call(string name, params object[] args) => Method(name).Invoke(G, args);
 
         public objects Obj => Get<objects>("obj");

@@ -5,7 +5,7 @@ using Xunit;
 namespace Gardener.Tests
 {
     /// <summary>
-    /// The rules under the jobs, on a Garden with no stage loaded: damage and death, falls, the
+    /// Game rules, on a Garden with no stage loaded: damage and death, falls, the
     /// dead line, restarts, the event script, the effect and hit pools, stage unlocking and the
     /// ending's stars.
     /// </summary>
