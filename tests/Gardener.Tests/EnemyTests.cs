@@ -12,7 +12,7 @@ namespace Gardener.Tests
     {
         static int Find(Game g, int element)
         {
-            for (int i = 0; i < 256; i++)
+            for (int i = 0; i < objects.object_max; i++)
                 if (g.Obj.exist[i] && g.Obj.element[i] == element) return i;
             return -1;
         }
@@ -21,7 +21,7 @@ namespace Gardener.Tests
         public void The_walker_walks_waits_and_turns_back_as_its_routine_says()
         {
             var g = Game.Enter(0, 0, 2);
-            int e = Find(g, 2);
+            int e = Find(g, (int)Elements_name.Enemy);
             Assert.True(e > 0);
             var xs = new List<double>();
             for (int f = 0; f < 130; f++)
@@ -44,7 +44,7 @@ namespace Gardener.Tests
         public void Touching_an_enemy_costs_the_player_its_life_and_hurts_the_enemy()
         {
             var g = Game.Enter(0, 0, 2);
-            int e = Find(g, 2);
+            int e = Find(g, (int)Elements_name.Enemy);
             g.Play("RIGHT *60\n");
             Assert.True(g.Get<bool>("map_restart"));
             Assert.Equal(1, g.Get<int>("deth_count"));
@@ -55,12 +55,12 @@ namespace Gardener.Tests
         public void An_attack_knocks_the_walker_out_and_its_drop_appears()
         {
             var g = Game.Enter(0, 0, 2, chara: 3);
-            int e = Find(g, 2);
+            int e = Find(g, (int)Elements_name.Enemy);
             g.Play("RIGHT *30\nX\n*10\n");
             Assert.Equal(9, g.Obj.stat[e]);
             g.Play("*20\n");
-            Assert.Equal(-1, Find(g, 2));
-            int drop = Enumerable.Range(0, 256).First(i => g.Obj.exist[i] && g.Obj.element[i] == 4 && g.Obj.id[i] == 16);
+            Assert.Equal(-1, Find(g, (int)Elements_name.Enemy));
+            int drop = Enumerable.Range(0, objects.object_max).First(i => g.Obj.exist[i] && g.Obj.element[i] == (int)Elements_name.Gimic && g.Obj.id[i] == (int)Gimic_name.lifeup);
             Assert.True(g.Obj.x[drop] > 64);
         }
 

@@ -76,7 +76,7 @@ namespace Gardener.Tests
             g.Play("Z\n*20\n");
             Assert.Equal(0, mat.material_num[1]);
             Assert.False(g.Obj.crafting[0]);
-            int springs = Enumerable.Range(0, 256).Count(i => g.Obj.exist[i] && g.Obj.element[i] == 4 && g.Obj.id[i] == 10);
+            int springs = Enumerable.Range(0, objects.object_max).Count(i => g.Obj.exist[i] && g.Obj.element[i] == (int)Elements_name.Gimic && g.Obj.id[i] == (int)Gimic_name.spring);
             Assert.Equal(2, springs);
         }
 

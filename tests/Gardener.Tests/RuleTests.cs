@@ -38,7 +38,7 @@ namespace Gardener.Tests
         [Fact]
         public void Damage_sets_state_8_then_9_at_zero_and_only_a_surviving_player_turns_invincible()
         {
-            Place(3, 2, 2);
+            Place(3, (int)Elements_name.Enemy, 2);
             Call("Action_damage_deal", 3, 1);
             Assert.Equal(8, obj.stat[3]);
             Assert.Equal(1, obj.hp[3]);
@@ -46,7 +46,7 @@ namespace Gardener.Tests
             Call("Action_damage_deal", 3, 1);
             Assert.Equal(9, obj.stat[3]);
 
-            Place(0, 1, 2);
+            Place(0, (int)Elements_name.Player, 2);
             Call("Action_damage_deal", 0, 1);
             Assert.True(obj.invinsible[0]);
             Assert.Equal(1, obj.dmgcnt[0]);
@@ -60,8 +60,8 @@ namespace Gardener.Tests
         public void A_fall_below_the_stage_costs_life_and_a_death_but_arcade_spares_the_death_while_life_remains()
         {
             Set("stage_height", 10);
-            Place(0, 1, 3);
-            Place(5, 2, 1);
+            Place(0, (int)Elements_name.Player, 3);
+            Place(5, (int)Elements_name.Enemy, 1);
             obj.y[0] = 11 * 32 + 1;
             obj.y[5] = 11 * 32 + 1;
             Call("Action_fall");
@@ -88,16 +88,16 @@ namespace Gardener.Tests
             Set("dead_line_exist", true);
             Set("dead_line_speed", 2.0);
             Set("dead_line_x", 100.0);
-            Place(0, 1, 3);
+            Place(0, (int)Elements_name.Player, 3);
             obj.x[0] = 101;
-            Place(4, 2, 5);
+            Place(4, (int)Elements_name.Enemy, 5);
             obj.x[4] = 300;
             Call("Action_stagim_general");
             Assert.Equal(102.0, Get<double>("dead_line_x"));
             Assert.Equal(-1, obj.hp[0]);    // 4 damage
             Assert.Equal(5, obj.hp[4]);
 
-            Place(0, 1, 3);
+            Place(0, (int)Elements_name.Player, 3);
             obj.stat[0] = 0;
             Set("arcade_play", true);
             Call("Action_stagim_general");
@@ -189,7 +189,7 @@ namespace Gardener.Tests
         [Fact]
         public void A_full_effect_pool_answers_minus_one_a_full_object_table_255_and_a_hit_lasts_end_minus_one_frames()
         {
-            for (int i = 0; i < 256; i++) Assert.Equal(i, (int)Call("Action_effect_appear", 0, "x", 0, 0.0, 0.0, 0.0, 0.0, 1));
+            for (int i = 0; i < effect.effect_max; i++) Assert.Equal(i, (int)Call("Action_effect_appear", 0, "x", 0, 0.0, 0.0, 0.0, 0.0, 1));
             Assert.Equal(-1, (int)Call("Action_effect_appear", 0, "x", 0, 0.0, 0.0, 0.0, 0.0, 1));
 
             int h = (int)Call("Action_hit_appear", 1, 0, 1, 0.0, 0.0, 32.0, 32.0, 3);
@@ -201,7 +201,7 @@ namespace Gardener.Tests
             Assert.False(hit.exist[h]);
 
             // a full object table answers 255 to an event object, as to a gimmick
-            for (int i = 0; i < 256; i++) obj.exist[i] = true;
+            for (int i = 0; i < objects.object_max; i++) obj.exist[i] = true;
             Assert.Equal(255, (int)Call("Action_event_spawn", 7, 0.0, 0.0, 32.0, 32.0, 0));
         }
 
