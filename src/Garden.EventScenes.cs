@@ -372,8 +372,8 @@ namespace Gardener
 
                         case "playsound":
                             short num = Convert.ToInt16(ev_data.param[i, 0]);
-                            bool loop = Convert.ToBoolean(ev_data.param[i, 1]);
-                            Action_sound_player(num, loop);
+                            bool from_top = Convert.ToBoolean(ev_data.param[i, 1]);
+                            Action_sound_player(num, from_top);
                             break;
 
                         case "stopsound":

@@ -559,9 +559,9 @@ namespace Gardener
                 //フェードカウント
                 double palam = ((255.0 * (30.0 - bg_fadecount) / 30.0));
                 bg_fadecount++;
-                DX.SetDrawBlendMode(DxLibDLL.DX.DX_BLENDMODE_ALPHA, (int)palam);
+                DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, (int)palam);
                 DX.DrawGraph(0, 0, system.menu[bg_before_id], 0);
-                DX.SetDrawBlendMode(DxLibDLL.DX.DX_BLENDMODE_ALPHA, 255);
+                DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
             }
             DX.DrawGraph(0, 0, system.charasel_flame, 0);
             for (int sc = 0; sc < 4; sc++)
@@ -597,8 +597,8 @@ namespace Gardener
 
             //ステータス画像
 
-            DX.SetDrawBlendMode(DxLibDLL.DX.DX_BLENDMODE_ALPHA, 255);
-            DX.DrawRotaGraph(520, 300, 1, 0, system.menu_graafic[obj_num], DxLibDLL.DX.TRUE, 0);
+            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
+            DX.DrawRotaGraph(520, 300, 1, 0, system.menu_graafic[obj_num], DX.TRUE, 0);
 
 
         }

@@ -175,7 +175,7 @@ namespace Gardener
             int chip_cell = 0;
             int layer = 0;
             String[] tile_id;
-            int i, j, k;
+            int enemy_set, gimic_set, material_set;
             int X, Y;
             int en_num = 0;
             int gi_num = 0;
@@ -242,17 +242,18 @@ namespace Gardener
             }
 
             Console.Write("\n");
-            // Resets the indexes for the interpreting pass. i, j and k hold the tileset indexes of
-            // enemy, gimic and material, and stay -1 when a map lacks that tileset.
+            // Resets the indexes for the interpreting pass. enemy_set, gimic_set and material_set
+            // hold the tileset indexes of enemy, gimic and material, and stay -1 when a map lacks
+            // that tileset.
             id = 0;
             ID = 0;
             chipnum = 0;
             cell = 0;
             layer = 0;
             tile_id = new string[database_max];
-            i = -1;
-            j = -1;
-            k = -1;
+            enemy_set = -1;
+            gimic_set = -1;
+            material_set = -1;
             en_num = 0;
             gi_num = 0;
             ma_num = 0;
@@ -309,9 +310,9 @@ namespace Gardener
                                     // stage_chip_id is the row of collider.csv whose name equals
                                     // "<tileset name>.png". If no row has that name, it is ID_max.
                                     stage_chip_id[chipnum] = stage_chip_set(stage_chip_name[chipnum] + ".png");
-                                    if (stage_chip_name[chipnum] == "enemy") i = chipnum;
-                                    if (stage_chip_name[chipnum] == "gimic") j = chipnum;
-                                    if (stage_chip_name[chipnum] == "material") k = chipnum;
+                                    if (stage_chip_name[chipnum] == "enemy") enemy_set = chipnum;
+                                    if (stage_chip_name[chipnum] == "gimic") gimic_set = chipnum;
+                                    if (stage_chip_name[chipnum] == "material") material_set = chipnum;
 
                                 }
                                 if (element_name[F_loop, u] == "tilecount")
@@ -373,15 +374,15 @@ namespace Gardener
                                     // IDs inside the enemy tileset range become 1-based enemy
                                     // numbers. For example, with firstgid 100, ID 103 becomes
                                     // enemy 4. eneid numbers the placements in reading order.
-                                    if (i >= 0 && tile_firstgid[i] <= ID && ID <= tile_firstgid[i] + tile_count[i] - 1)
+                                    if (enemy_set >= 0 && tile_firstgid[enemy_set] <= ID && ID <= tile_firstgid[enemy_set] + tile_count[enemy_set] - 1)
                                     {
-                                    stage_enemy[X, Y] = ID - tile_firstgid[i] + 1;
+                                    stage_enemy[X, Y] = ID - tile_firstgid[enemy_set] + 1;
                                     stage_eneid[X, Y] = en_num;
                                     en_num++;
                                     }
-                                    else if (j >= 0 && tile_firstgid[j] <= ID && ID <= tile_firstgid[j] + tile_count[j] - 1)
+                                    else if (gimic_set >= 0 && tile_firstgid[gimic_set] <= ID && ID <= tile_firstgid[gimic_set] + tile_count[gimic_set] - 1)
                                     {
-                                        stage_gimic[X, Y] = ID - tile_firstgid[j] + 1;
+                                        stage_gimic[X, Y] = ID - tile_firstgid[gimic_set] + 1;
                                         stage_gimid[X, Y] = gi_num;
                                     // Gimics 1 to 4 mark the start points. Gimic n records its
                                     // cell in start_x[n-1] and start_y[n-1], and a later
@@ -393,9 +394,9 @@ namespace Gardener
                                     }
                                     gi_num++;
                                     }
-                                else if (k >= 0 && tile_firstgid[k] <= ID && ID <= tile_firstgid[k] + tile_count[k] - 1)
+                                else if (material_set >= 0 && tile_firstgid[material_set] <= ID && ID <= tile_firstgid[material_set] + tile_count[material_set] - 1)
                                 {
-                                    stage_material[X, Y] = ID - tile_firstgid[k] + 1;
+                                    stage_material[X, Y] = ID - tile_firstgid[material_set] + 1;
                                     stage_matid[X, Y] = ma_num;
                                     ma_num++;
                                 }
