@@ -935,7 +935,7 @@ namespace Gardener
                 {
                     // Sideways adds 12.5 in the facing direction, e.g. 5 + 12.5 = 17.5 from
                     // standing.
-                    obj.vx[obj.take_id[num]] += (10.0 * 1.25) * obj.direct[num];
+                    obj.vx[obj.take_id[num]] += 12.5 * obj.direct[num];
                     obj.vy[obj.take_id[num]] -= 1.0;
                 }
                 if (hitkey[DX.KEY_INPUT_DOWN] == 1)
@@ -954,7 +954,7 @@ namespace Gardener
 
                 // The thrown object is invincible for 30 frames so its own hitbox does not hurt
                 // it.
-                obj.inv_limit[obj.take_id[num]] = 20 + 10;
+                obj.inv_limit[obj.take_id[num]] = 30;
                 obj.inv_count[obj.take_id[num]] = 1;
                 obj.invinsible[obj.take_id[num]] = true;
 
@@ -1433,7 +1433,7 @@ namespace Gardener
             else
             {
                 // 31 is past the 22-frame extension limit, blocking a re-extend in the air.
-                obj.jumpcnt[num] = 21 + 10;
+                obj.jumpcnt[num] = 31;
             }
 
             //引き抜き攻撃

@@ -40,7 +40,7 @@ namespace Gardener
 					Action_player_change(4, num);
 					obj.slidecnt[num] = 1;
 					obj.stat[num] = 7;
-				}else if( (obj.jumpcnt[num] == 0||obj.jumpcnt[num]==31) && trigger[DX.KEY_INPUT_Z]==1 && obj.jump_num[num]<1+1){
+				}else if( (obj.jumpcnt[num] == 0||obj.jumpcnt[num]==31) && trigger[DX.KEY_INPUT_Z]==1 && obj.jump_num[num]<2){
 					obj.jump_num[num]++;
 					obj.vy[num] = Jump;
 					obj.stat[num] = 5;
