@@ -68,7 +68,7 @@ namespace Gardener {
 
 			line = 0;
 
-			string[] ru = new string[256];
+			string[] lines = new string[256];
 			const int MAXLENGTH = 65535;
 			StringBuilder strLine = new StringBuilder (MAXLENGTH);
 
@@ -86,24 +86,24 @@ namespace Gardener {
 					// Lines of fase_x.csv and fase_y.csv; row 0 and column 0 are labels, so cell
 					// [l,c] goes to [l-1,c-1]. A blank cell ends the row.
 					DX.FileRead_gets(strLine, 1024, file_handle);
-					ru [line] = strLine.ToString();
+					lines [line] = strLine.ToString();
 					line++;
 				}
 				DX.FileRead_close(file_handle);
 
-				string[] runner_name = new string[anime_max];
+				string[] fields = new string[anime_max];
 				int l;
 				int c;
 				
 				for(l = 1; l < line; l++){
-					runner_name = ru[l].Split(new Char[] {',', ';'});
+					fields = lines[l].Split(new Char[] {',', ';'});
 					//ライブラリ上位置
-					for(c = 1; c < runner_name.Length ; c++)
+					for(c = 1; c < fields.Length ; c++)
 					{
-						runner_name[c] = runner_name [c].Trim(new char[] { '"' });
-						if(runner_name[c] == "") break;
-						if(i == 0) fase_pos_x[l - 1,c - 1] = Convert.ToInt32(runner_name[c]);
-						if(i == 1) fase_pos_y[l - 1,c - 1] = Convert.ToInt32(runner_name[c]);
+						fields[c] = fields [c].Trim(new char[] { '"' });
+						if(fields[c] == "") break;
+						if(i == 0) fase_pos_x[l - 1,c - 1] = Convert.ToInt32(fields[c]);
+						if(i == 1) fase_pos_y[l - 1,c - 1] = Convert.ToInt32(fields[c]);
 					}//c<line-1
 				}
 			}//for(i)

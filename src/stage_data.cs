@@ -481,35 +481,35 @@ namespace Gardener
             grafic_data grafic_st = new grafic_data();
             int file;
             long size;
-            int nm = 0;
-            string[] str2 = new string[database_max];
-            string[] str3 = new string[database_max];
+            int line_count = 0;
+            string[] lines = new string[database_max];
+            string[] fields = new string[database_max];
             StringBuilder StringBuffer = new StringBuilder(65535);
             string File_name = "data/database/collider.csv";
-            file = DX.FileRead_open((File_name));
-            size = DX.FileRead_size((File_name));
-            nm = 0;
+            file = DX.FileRead_open(File_name);
+            size = DX.FileRead_size(File_name);
+            line_count = 0;
             while (DX.FileRead_eof(file) == 0)
             {
                 DX.FileRead_gets(StringBuffer, size_max, file);
-                str2[nm] = StringBuffer.ToString();
-                nm++;
+                lines[line_count] = StringBuffer.ToString();
+                line_count++;
             }
             DX.FileRead_close(file);
 
             // Row 0 of collider.csv is a header. Data row a goes to index a - 1. Its first column
             // is the tileset image name, and column b holds the collision value for tile cell b,
             // which is 1-based to match chip_cell. The first empty cell ends that row.
-            for (int a = 1; a < nm; a++)
+            for (int a = 1; a < line_count; a++)
             {
-                str3 = str2[a].Split(',', ';');
-                mapchip_name[a - 1] = str3[0];
-                for (int b = 1; b < str3.Length; b++)
+                fields = lines[a].Split(',', ';');
+                mapchip_name[a - 1] = fields[0];
+                for (int b = 1; b < fields.Length; b++)
                 {
-                    str3[b] = str3[b].Trim('"');
-                    if (str3[b] == "")
+                    fields[b] = fields[b].Trim('"');
+                    if (fields[b] == "")
                         break;
-                    collide_option[a - 1, b] = Convert.ToInt32(str3[b]);
+                    collide_option[a - 1, b] = Convert.ToInt32(fields[b]);
                 }
             }
         }
