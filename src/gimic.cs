@@ -694,7 +694,7 @@ namespace Gardener
 		//スイッチ反応
 		void Action_switch_replace(int col_id)
 		{
-			int tile_sum, tile_num, tile_chip, col_type;
+			int tileset, tile_num, tile_chip, col_type;
 			// Scans the whole 1024x1024 collision map; tiles with id col_id and col_id+1 are
 			// swapped and their graphics follow.
 			for (int x = 0; x < 1024; x++)
@@ -709,17 +709,17 @@ namespace Gardener
 						tile_chip = stage_chip[i, x, y];
 						if (tile_chip == 0)
 						{
-							tile_sum = 0;
+							tileset = 0;
 							tile_num = 0;
 						}
 						else
 						{
-							tile_sum = st_data.Stage_tile_identified(tile_chip);
-							tile_num = st_data.stage_chip_id[tile_sum];
+							tileset = st_data.Stage_tile_identified(tile_chip);
+							tile_num = st_data.stage_chip_id[tileset];
 							// Turns a global tile id into an index inside its tileset by
 							// subtracting that tileset's firstgid; collide_option is looked up at
 							// that index + 1.
-							tile_chip = (stage_chip[i, x, y] - st_data.tile_firstgid[tile_sum]);
+							tile_chip = (stage_chip[i, x, y] - st_data.tile_firstgid[tileset]);
 						}
 
 						col_type = st_data.collide_option[tile_num, tile_chip + 1];
@@ -767,20 +767,20 @@ namespace Gardener
 			// Collision is cleared at once; only the layers whose tile collision matches col_id
 			// lose their graphics.
 			map_collision[x, y] = 0;
-			int tile_sum, tile_num, tile_chip, col_type;
+			int tileset, tile_num, tile_chip, col_type;
 			for (int i = 0; i < 8; i++)
 			{
 				tile_chip = stage_chip[i, x, y];
 				if (tile_chip == 0)
 				{
-					tile_sum = 0;
+					tileset = 0;
 					tile_num = 0;
 				}
 				else
 				{
-					tile_sum = st_data.Stage_tile_identified(tile_chip);
-					tile_num = st_data.stage_chip_id[tile_sum];
-					tile_chip = (stage_chip[i, x, y] - st_data.tile_firstgid[tile_sum]);
+					tileset = st_data.Stage_tile_identified(tile_chip);
+					tile_num = st_data.stage_chip_id[tileset];
+					tile_chip = (stage_chip[i, x, y] - st_data.tile_firstgid[tileset]);
 				}
 
 				col_type = st_data.collide_option[tile_num, tile_chip + 1];
