@@ -115,8 +115,8 @@ namespace Gardener
                     sizf_x = (colx / 2) + 16;
                     sizf_y = (coly / 2) + 16;
 
-                    // Overlap test on tile corner against body half-extents padded by half a tile on
-                    // both axes.
+                    // Overlap test on tile corner against body half-extents padded by half a tile
+                    // on both axes.
                     if (dirf_x <= sizf_x && dirf_y <= sizf_y)
                     {
                         // A chip-2 floor lets the body drop through when DOWN is pressed or

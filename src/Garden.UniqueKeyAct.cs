@@ -772,7 +772,7 @@ namespace Gardener
 				// Afterimage angle steps by π/4 every few frames from -π/20 at a radius of 38. For
 				// example, frames 9–12 use 3π/4 - π/20.
 				var _start=-Math.PI/20;
-				var _d = 38;
+				var radius = 38;
 				obj.vy[num]+=1.5;
 				// Fall speed is capped at 13 × 1.6 = 20.8.
 				obj.vy[num]=Math.Min(obj.vy[num],13.0*1.6);
@@ -791,8 +791,8 @@ namespace Gardener
 				}else if(obj.move_count[num]<19){
 					_start+=Math.PI*3/2;
 				}
-				var _new_x=Math.Cos(_start)*_d*-obj.direct[num];
-				var _new_y=Math.Sin(_start)*_d;
+				var _new_x=Math.Cos(_start)*radius*-obj.direct[num];
+				var _new_y=Math.Sin(_start)*radius;
 				//エフェクト
 				int add_ef=Action_effect_appear(num,"moonsalt_ex.png",0,obj.x[num]+_new_x,obj.y[num]+_new_y,0,0,obj.direct[num]);
 				ef.blender[add_ef]=2;
@@ -820,8 +820,8 @@ namespace Gardener
 					
 					// Moves the extra afterimage back by π/8 (π/360 × 10 × 9/4 × 2 = π/8).
 					_start-=Math.PI/360*10*9/4*2;
-					_new_x=Math.Cos(_start)*_d*-obj.direct[num];
-					_new_y=Math.Sin(_start)*_d;
+					_new_x=Math.Cos(_start)*radius*-obj.direct[num];
+					_new_y=Math.Sin(_start)*radius;
 				//エフェクト
 				add_ef=Action_effect_appear(num,"moonsalt_ex.png",0,obj.x[num]+_new_x,obj.y[num]+_new_y,0,0,obj.direct[num]);
 				ef.blender[add_ef]=2;
@@ -834,8 +834,8 @@ namespace Gardener
 					hit.power[_s] = 1;
 					
 					_start-=Math.PI/360*10*9/4*2;
-					_new_x=Math.Cos(_start)*_d*-obj.direct[num];
-					_new_y=Math.Sin(_start)*_d;
+					_new_x=Math.Cos(_start)*radius*-obj.direct[num];
+					_new_y=Math.Sin(_start)*radius;
 				//エフェクト
 				add_ef=Action_effect_appear(num,"moonsalt_ex.png",0,obj.x[num]+_new_x,obj.y[num]+_new_y,0,0,obj.direct[num]);
 				ef.blender[add_ef]=2;
@@ -848,8 +848,8 @@ namespace Gardener
 					hit.power[_s] = 1;
 					
 					_start-=Math.PI/360*10*9/4*2;
-					_new_x=Math.Cos(_start)*_d*-obj.direct[num];
-					_new_y=Math.Sin(_start)*_d;
+					_new_x=Math.Cos(_start)*radius*-obj.direct[num];
+					_new_y=Math.Sin(_start)*radius;
 				//エフェクト
 				add_ef=Action_effect_appear(num,"moonsalt_ex.png",0,obj.x[num]+_new_x,obj.y[num]+_new_y,0,0,obj.direct[num]);
 				ef.blender[add_ef]=2;
@@ -862,8 +862,8 @@ namespace Gardener
 					hit.power[_s] = 1;
 					
 					_start-=Math.PI/360*10*9/4*2;
-					_new_x=Math.Cos(_start)*_d*-obj.direct[num];
-					_new_y=Math.Sin(_start)*_d;
+					_new_x=Math.Cos(_start)*radius*-obj.direct[num];
+					_new_y=Math.Sin(_start)*radius;
 				//エフェクト
 				add_ef=Action_effect_appear(num,"moonsalt_ex.png",0,obj.x[num]+_new_x,obj.y[num]+_new_y,0,0,obj.direct[num]);
 				ef.blender[add_ef]=2;
@@ -876,8 +876,8 @@ namespace Gardener
 					hit.power[_s] = 1;
 					
 					_start-=Math.PI/360*10*9/4*2;
-					_new_x=Math.Cos(_start)*_d*-obj.direct[num];
-					_new_y=Math.Sin(_start)*_d;
+					_new_x=Math.Cos(_start)*radius*-obj.direct[num];
+					_new_y=Math.Sin(_start)*radius;
 				//エフェクト
 				add_ef=Action_effect_appear(num,"moonsalt_ex.png",0,obj.x[num]+_new_x,obj.y[num]+_new_y,0,0,obj.direct[num]);
 				ef.blender[add_ef]=2;
@@ -890,8 +890,8 @@ namespace Gardener
 					hit.power[_s] = 1;
 					
 					_start-=Math.PI/360*10*9/4*2;
-					_new_x=Math.Cos(_start)*_d*-obj.direct[num];
-					_new_y=Math.Sin(_start)*_d;
+					_new_x=Math.Cos(_start)*radius*-obj.direct[num];
+					_new_y=Math.Sin(_start)*radius;
 				//エフェクト
 				add_ef=Action_effect_appear(num,"moonsalt_ex.png",0,obj.x[num]+_new_x,obj.y[num]+_new_y,0,0,obj.direct[num]);
 				ef.blender[add_ef]=2;
